@@ -1,0 +1,8 @@
+namespace SYBEFEN.Ads
+{
+    public interface IAdProviderSettings
+    {
+        bool IsSupportedPlatform { get; }
+        BaseAdFormat[] GetAvailableAdFormats();
+    }
+}

@@ -1,0 +1,9 @@
+namespace SYBEFEN.Notifications
+{
+    public interface IInitiable
+    {
+        bool IsInitialized { get; }
+
+        void Initialize();
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HorizontalScrollActivation : MonoBehaviour {
+
+    public ScrollRect scrollRect;
+
+    void Awake () {
+        UIStateManager.OnStateChange += StateChanged;
+	}
+
+    void StateChanged (State s)
+    {
+        if (s != State.InMenu)
+        {
+            scrollRect.enabled = false;
+        }
+        else
+        {
+            scrollRect.enabled = true;
+        }
+    }
+}

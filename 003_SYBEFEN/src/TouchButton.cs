@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public class TouchButton : Button
+{
+    public override void OnPointerDown(PointerEventData eventData)
+    {
+        base.OnPointerDown(eventData);
+        
+        base.OnPointerClick(eventData);
+    }
+
+    public override void OnPointerEnter(PointerEventData eventData)
+    {
+        base.OnPointerEnter(eventData);
+
+        if(Input.GetMouseButton(0))
+        {
+            base.OnPointerClick(eventData);
+        }
+    }
+}
