@@ -1,0 +1,6 @@
+namespace SYBEFEN.Ads
+{
+    public interface IAdFormat
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SYBEFEN.Notifications
+{
+    public interface IPushProviderSettings
+    {
+    }
+}
