@@ -25,7 +25,7 @@ public class CanvasGraphicRendererInteractionToggler : MonoBehaviour, IDragHandl
             return;
         }
 
-        if (UIStateManager.instance.CurrentState != UIStateManager.UIScreen.Main)
+        if (UIStateManager.instance.CurrentState != State.InMenu)
         {
             return;
         }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
 using System.Linq;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 
 public class FriendHighscoreBehaviour : MonoBehaviour

@@ -96,7 +96,7 @@ public class LastFirstScreenJumperBehaviour : MonoBehaviour {
             exclamationMark.SetActive(false);
         }
 
-        if (type == BaseScreen.ScreenChangeType.TweenToScreen && change == BaseScreen.ScreenChange.Finish)
+        if (type == BaseScreen.ScreenChangeType.Show && change == BaseScreen.ScreenChange.Finish)
         {
             BaseScreen nextScreen = ScreenManager.GetNextScreen();
 

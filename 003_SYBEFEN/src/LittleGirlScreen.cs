@@ -162,7 +162,7 @@ public class LittleGirlScreen : BaseScreen
     protected override void OnScreenShowFinish()
     {
         CommonLevelInfoManager.instance.HideLevelInfo();
-        if (GiftButtonBehaviour.instance != null && UIStateManager.instance.CurrentState == UIStates.Main)
+        if (GiftButtonBehaviour.instance != null && UIStateManager.instance.CurrentState == State.InMenu)
         {
             GiftButtonBehaviour.instance.ActivatePresent();
         }

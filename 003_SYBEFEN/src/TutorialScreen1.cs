@@ -948,7 +948,7 @@ public class TutorialScreen1 : BaseScreen {
             } else {
                 awesomeNow[i].DOScale(Vector2.zero, 0.3f).SetEase(Ease.InOutBack).SetDelay(2 + (0.10f * i)).OnComplete(delegate {
                     Invoke("NoteCircleExplanation", 1);
-                    groundUIstate.TransitionToState(State.Main);
+                    groundUIstate.TransitionToState(State.InMenu);
                     tutorialstate = "";
                     spawnTime = 1;
                 });

@@ -15,6 +15,7 @@ public class ValranorDatabase : MonoBehaviour
 	private const string SCORES_KEY = "scores";
 
 	public string firebaseDatabasePath;
+	public string loginAddress = "http://game-server.example/valranorlive/login.php";
 	private string basePath;
 	private string authString;
 	Firebase firebaseRoot;
@@ -109,7 +110,7 @@ public class ValranorDatabase : MonoBehaviour
 	IEnumerator LoginAsync(string accessToken, Action<bool, string> onLoginComplete)
     {
 		// Check credentials with php file and get custom token
-		WWW www = new WWW("http://game-server.example/valranorlive/login.php?access_token=" + Uri.EscapeDataString(accessToken ?? string.Empty));
+		WWW www = new WWW(loginAddress + "?access_token=" + Uri.EscapeDataString(accessToken ?? string.Empty));
 		yield return www;
 		authString = (www.text == "-1") ? null : www.text;
 

@@ -8,7 +8,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using SYBEFEN.Ads.UnityAds;
 using UnityEngine.SceneManagement;
 
 public class comboCounter : MonoBehaviour

@@ -66,14 +66,14 @@ namespace SYBEFEN.Ads
         {
             RunOnAppThread(() =>
             {
-                // An OnAdClicked response is built on every finish, even with no click;
+                // A DidClick response is built on every finish, even with no click;
                 // SetDidClick records whether a click really happened.
-                Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.OnAdClicked)
+                Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.DidClick)
                    .SetDidClick(args.WasCallToActionClicked));
 
-                Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.OnAdHidden));
+                Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.DidHide));
 				
-                Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.OnAdCompleted)
+                Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.DidFinish)
                     .SetDidClick(args.WasCallToActionClicked)
                     .SetDidComplete(args.IsCompletedView));
                 return;
@@ -84,7 +84,7 @@ namespace SYBEFEN.Ads
         {
             RunOnAppThread(() =>
             {
-                Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.OnAdShown));
+                Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.DidShow));
                 return;
             });
         }
@@ -97,12 +97,14 @@ namespace SYBEFEN.Ads
 
             RunOnAppThread(() =>
             {
-                Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.OnAdLoadSucceededWithAdView));
+                Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.DidCache));
                 return;
             });
         }
         private void RunOnAppThread(Action action)
         {
+            // The SDK raises its events on the game's thread, so the action runs at once.
+            action();
         }
 
     }

@@ -2,9 +2,9 @@
  * Defines the test cases that the test screens run. AdTestNew holds the outcome flags, adds
  * OnAdEvent as an IAdManager listener in Run and removes it in OnTestComplete before raising
  * OnTestCompleted, so a test only hears events between its start and its verdict. Base_Test fixes
- * the provider and format types through its generic arguments. Show_Test adds a handler for
- * backoff results. Each concrete case decides pass or fail from the events it has seen, mostly
- * when an OnAdCompleted response arrives.
+ * the provider and format types through its generic arguments. Show_Test waits with backoff for
+ * a cached ad and shows it. Each concrete case decides pass or fail from the events it has seen,
+ * mostly when a DidFinish response arrives.
  */
 using System;
 using UnityEngine;
@@ -125,6 +125,11 @@ namespace SYBEFEN.Ads.Tests
 
         protected abstract override void OnAdEvent(AdResponse adResponse);
 
+        protected override void OnRunTest()
+        {
+            expontentialBackOffCallbackRunner.RunWithExponentialBackoff(4, () => adManager.IsCached<T>(), OnBackoffResult);
+        }
+
         /// <summary>
         /// A callback shaped for RunWithExponentialBackoff. Success shows format T, the final
         /// failed try fails and completes the test, and failed tries before the last do nothing.
@@ -146,7 +151,7 @@ namespace SYBEFEN.Ads.Tests
 
     /// <summary>
     /// Shows a banner and then polls DidClick through exponential backoff. The verdict comes from
-    /// that polling, not from OnAdCompleted.
+    /// that polling, not from DidFinish.
     /// </summary>
     public class Click_ClickInBannerAd_ClickEventShouldTrigger<K,T> : Base_Test<K, T> 
         where K : IAdProvider where T : BannerAdFormat
@@ -202,13 +207,13 @@ namespace SYBEFEN.Ads.Tests
         protected override void OnAdEvent(AdResponse adResponse)
         {
             Debug.Log("AllTests: Show_ShowAdFormat_ShowAndHideShouldBeCalled-" + adResponse.Type + " " + adResponse.AdFormat);
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdShown)
+            if (adResponse.Type == AdResponse.AdResponseType.DidShow)
                 DidShow = true;
 
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdHidden)
+            if (adResponse.Type == AdResponse.AdResponseType.DidHide)
                 DidHide = true;
 
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdCompleted)
+            if (adResponse.Type == AdResponse.AdResponseType.DidFinish)
             {
                 // Events after completed go unheard, because OnTestComplete removes the listener.
                 DidFail = !(DidShow && DidHide);
@@ -234,16 +239,16 @@ namespace SYBEFEN.Ads.Tests
         protected override void OnAdEvent(AdResponse adResponse)
         {
             Debug.Log("AllTests: Show_ShowAdFormat_ClickInTheAd-" + adResponse.Type + " " + adResponse.AdFormat);
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdShown)
+            if (adResponse.Type == AdResponse.AdResponseType.DidShow)
                 DidShow = true;
 
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdHidden)
+            if (adResponse.Type == AdResponse.AdResponseType.DidHide)
                 DidHide = true;
 
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdClicked)
+            if (adResponse.Type == AdResponse.AdResponseType.DidClick)
                 DidClick = true;
 
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdCompleted)
+            if (adResponse.Type == AdResponse.AdResponseType.DidFinish)
             {
                 DidFail = !(DidShow && DidHide && DidClick);
                 OnTestComplete();
@@ -268,13 +273,13 @@ namespace SYBEFEN.Ads.Tests
         protected override void OnAdEvent(AdResponse adResponse)
         {
             Debug.Log("AllTests: Show_Offerwall_CompletedOfferVariableShouldBeTrue-" + adResponse.Type + " " + adResponse.AdFormat);
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdShown)
+            if (adResponse.Type == AdResponse.AdResponseType.DidShow)
                 DidShow = true;
 
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdHidden)
+            if (adResponse.Type == AdResponse.AdResponseType.DidHide)
                 DidHide = true;
 
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdCompleted)
+            if (adResponse.Type == AdResponse.AdResponseType.DidFinish)
             {
                 DidFail = !(DidShow && DidHide && adResponse.DidComplete);
                 OnTestComplete();
@@ -293,14 +298,14 @@ namespace SYBEFEN.Ads.Tests
         { }
 
         /// <summary>
-        /// A banner only needs OnAdShown before completed; hidden is not required.
+        /// A banner only needs DidShow before completed; hidden is not required.
         /// </summary>
         protected override void OnAdEvent(AdResponse adResponse)
         {
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdShown)
+            if (adResponse.Type == AdResponse.AdResponseType.DidShow)
                 DidShow = true;
 
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdCompleted)
+            if (adResponse.Type == AdResponse.AdResponseType.DidFinish)
             {
                 DidFail = !(DidShow);
                 OnTestComplete();
@@ -316,15 +321,15 @@ namespace SYBEFEN.Ads.Tests
         { }
 
         /// <summary>
-        /// Passes if OnAdHidden arrives before OnAdCompleted. Only a completed response ends the
+        /// Passes if DidHide arrives before DidFinish. Only a completed response ends the
         /// test.
         /// </summary>
         protected override void OnAdEvent(AdResponse adResponse)
         {
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdHidden)
+            if (adResponse.Type == AdResponse.AdResponseType.DidHide)
                 DidHide = true;
 
-            if (adResponse.Type == AdResponse.AdResponseType.OnAdCompleted)
+            if (adResponse.Type == AdResponse.AdResponseType.DidFinish)
             {
                 DidFail = !(DidHide);
                 OnTestComplete();

@@ -1,0 +1,7 @@
+namespace SYBEFEN.Analytics {
+	public enum ProgressionStatus {
+		Start,
+		Complete,
+		Fail
+	}
+}

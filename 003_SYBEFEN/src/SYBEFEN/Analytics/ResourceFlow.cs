@@ -1,0 +1,6 @@
+namespace SYBEFEN.Analytics {
+	public enum ResourceFlow {
+		Source,
+		Sink
+	}
+}

@@ -1,0 +1,12 @@
+/*
+ * Result of a social invite call.
+ */
+namespace SYBEFEN.Social
+{
+	public class InviteActionResult : ISocialActionResult
+	{
+		public InviteActionResult (SocialActionResultStatus status) : base (status)
+		{
+		}
+	}
+}

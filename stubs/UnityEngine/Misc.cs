@@ -1,0 +1,100 @@
+// Stands in for the Unity engine: attributes, assets and the visual components, which only keep their values.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public class SerializeField : Attribute { }
+
+	public class PropertyAttribute : Attribute { }
+
+	public class HeaderAttribute : PropertyAttribute
+	{
+		public HeaderAttribute(string header) { }
+	}
+
+	public class SpaceAttribute : PropertyAttribute
+	{
+		public SpaceAttribute() { }
+		public SpaceAttribute(float height) { }
+	}
+
+	public class HideInInspector : Attribute { }
+
+	public class ExecuteInEditMode : Attribute { }
+
+	public class DisallowMultipleComponent : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public class RequireComponent : Attribute
+	{
+		internal Type type;
+
+		public RequireComponent(Type requiredComponent) { type = requiredComponent; }
+	}
+
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+	public class TextAsset : Object
+	{
+		public TextAsset(string text) { this.text = text; }
+
+		public string text { get; }
+	}
+
+	public class Texture : Object { }
+
+	public class Texture2D : Texture
+	{
+		Color[] pixels;
+
+		public void SetPixels(Color[] colors) { pixels = colors; }
+
+		public void Apply(bool updateMipmaps) { }
+	}
+
+	public class Sprite : Object { }
+
+	public class Font : Object { }
+
+	public class AnimationCurve { }
+
+	public class Renderer : Component { }
+
+	public class SpriteRenderer : Renderer
+	{
+		public Color color = Color.white;
+		public Sprite sprite;
+	}
+
+	public class ParticleSystem : Component
+	{
+		internal MinMaxCurve rate;
+		internal bool playing;
+
+		public EmissionModule emission { get { return new EmissionModule(this); } }
+
+		public void Play() { playing = true; }
+
+		public struct EmissionModule
+		{
+			readonly ParticleSystem system;
+
+			internal EmissionModule(ParticleSystem system) { this.system = system; }
+
+			public MinMaxCurve rate
+			{
+				get { return system.rate; }
+				set { system.rate = value; }
+			}
+		}
+
+		public struct MinMaxCurve
+		{
+			public float constantMin;
+			public float constantMax;
+
+			public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
+		}
+	}
+}

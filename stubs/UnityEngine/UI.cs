@@ -1,0 +1,161 @@
+// Stands in for the Unity engine's UI: UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events and UnityEngine.SceneManagement.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	public abstract class UnityEventBase
+	{
+		internal List<UnityAction> listeners = new List<UnityAction>();
+
+		public void RemoveAllListeners() { listeners.Clear(); }
+	}
+
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call) { listeners.Add(call); }
+
+		public void Invoke()
+		{
+			foreach (UnityAction call in listeners.ToArray())
+			{
+				call();
+			}
+		}
+	}
+}
+
+namespace UnityEngine
+{
+	[RequireComponent(typeof(RectTransform))]
+	public class Canvas : Behaviour
+	{
+		public bool overrideSorting;
+		public string sortingLayerName;
+	}
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public static class SceneManager
+	{
+		internal static int current = -1;
+
+		// the scene the host registered under that index is loaded at the start of the next frame
+		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
+		{
+			Engine.pendingScene = sceneBuildIndex;
+			return new AsyncOperation();
+		}
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler { }
+	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+	public class PointerEventData
+	{
+		public Vector2 position;
+	}
+
+	public class UIBehaviour : MonoBehaviour { }
+}
+
+namespace UnityEngine.UI
+{
+	[RequireComponent(typeof(RectTransform))]
+	public class Graphic : UIBehaviour
+	{
+		public Color color = Color.white;
+
+		public RectTransform rectTransform { get { return (RectTransform)transform; } }
+
+		public void SetNativeSize() { }
+
+		public Rect GetPixelAdjustedRect() { return rectTransform.rect; }
+	}
+
+	public class Image : Graphic
+	{
+		public Sprite sprite;
+		public float fillAmount = 1;
+	}
+
+	public class RawImage : Graphic
+	{
+		public Texture texture;
+	}
+
+	public class Text : Graphic
+	{
+		public string text = "";
+		public Font font;
+		public int fontSize = 14;
+		public TextAnchor alignment;
+	}
+
+	[RequireComponent(typeof(RectTransform))]
+	public class Selectable : UIBehaviour
+	{
+		public bool interactable = true;
+
+		public virtual void OnPointerDown(PointerEventData eventData) { }
+
+		public virtual void OnPointerEnter(PointerEventData eventData) { }
+	}
+
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : UnityEvent { }
+
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+		// a press: onClick runs when the button is active and interactable
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (isActiveAndEnabled && interactable)
+			{
+				onClick.Invoke();
+			}
+		}
+	}
+
+	// horizontalNormalizedPosition follows the content's localPosition: 0 with the content's left edge at the
+	// view's left edge, 1 with its right edge at the view's right edge
+	[RequireComponent(typeof(RectTransform))]
+	public class ScrollRect : UIBehaviour
+	{
+		public RectTransform content;
+		public bool horizontal = true;
+
+		float Range
+		{
+			get
+			{
+				float range = content.rect.width * content.localScale.x - ((RectTransform)transform).rect.width;
+				return range > 0 ? range : 1;
+			}
+		}
+
+		public float horizontalNormalizedPosition
+		{
+			get { return -content.localPosition.x / Range; }
+			set { content.localPosition = new Vector3(-value * Range, content.localPosition.y, content.localPosition.z); }
+		}
+	}
+
+	public class GraphicRaycaster : UIBehaviour { }
+
+	public class LayoutElement : UIBehaviour
+	{
+		public float minWidth;
+		public float minHeight;
+	}
+}

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Facebook;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Social and high scores as the game joins them: ValranorSocialManager (Facebook stand-in), ValranorDatabase
+// (game-server stand-in on loopback, Firebase stand-in file) and ValranorHighscoreManager with its score rows.
+public class SocialTests : IDisposable
+{
+    const string Level = "level1";
+    static readonly string server = GameServerStub.Start();
+
+    readonly string dir = Path.Combine(Path.GetTempPath(), "social_" + Guid.NewGuid().ToString("N"));
+    readonly string previousAccountFile = FB.AccountFile;
+    FriendHighscoreBehaviour rows;
+
+    public SocialTests()
+    {
+        Directory.CreateDirectory(dir);
+        FB.AccountFile = Path.Combine(dir, "facebook_user.json");
+        WriteAccount("token-1001");
+        // handlers left on the static event by scenes of other tests
+        typeof(ValranorSocialManager).GetField("OnConnected", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+    }
+
+    public void Dispose()
+    {
+        FB.AccountFile = previousAccountFile;
+        Directory.Delete(dir, true);
+    }
+
+    void WriteAccount(string accessToken)
+    {
+        File.WriteAllText(FB.AccountFile, "{\"access_token\":\"" + accessToken + "\",\"me\":{\"id\":\"1001\",\"first_name\":\"Robin\"},"
+            + "\"friends\":[{\"id\":\"1002\",\"first_name\":\"Kim\"},{\"id\":\"1003\",\"first_name\":\"Sasha\"}]}");
+    }
+
+    // the managers and one list of three score rows, as the main scene holds them
+    void StartGame()
+    {
+        Host.Reset(dir);
+        Host.RegisterScene(1, () =>
+        {
+            var database = new GameObject("ValranorDatabase").AddComponent<ValranorDatabase>();
+            database.firebaseDatabasePath = Path.Combine(dir, "firebase.json");
+            database.loginAddress = server + "login.php";
+            new GameObject("ValranorHighscoreManager").AddComponent<ValranorHighscoreManager>();
+            new GameObject("ValranorSocialManager").AddComponent<ValranorSocialManager>();
+            rows = new GameObject("FriendHighscore").AddComponent<FriendHighscoreBehaviour>();
+            rows.connectToFacebookButton = new GameObject("Connect");
+            for (int i = 0; i < 3; i++)
+            {
+                var item = new GameObject("Row" + i).AddComponent<friendHighscoreItem>();
+                item.profile = item.gameObject.AddComponent<Image>();
+                item.highscore = new GameObject("Score" + i).AddComponent<Text>();
+                item.firstName = new GameObject("Name" + i).AddComponent<Text>();
+                rows.friendScores.Add(item);
+            }
+        });
+        Host.LoadScene(1);
+    }
+
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 1000 && !done(); i++)
+        {
+            Host.Tick(1 / 60f);
+            Thread.Sleep(2);
+        }
+        Assert.True(done());
+    }
+
+    bool Connect()
+    {
+        bool? result = null;
+        ValranorSocialManager.Instance.ConnectToFacebook(ok => result = ok);
+        Until(() => result != null);
+        return result.Value;
+    }
+
+    List<ValranorHighscoreManager.HighscoreUser> Download()
+    {
+        List<ValranorHighscoreManager.HighscoreUser> list = null;
+        ValranorHighscoreManager.Instance.OnHighscoreDownloaded += (id, users) => list = users;
+        ValranorHighscoreManager.Instance.DownloadHighscore(ValranorSocialManager.SocialManager.GetUserProfile(), ValranorSocialManager.Instance.CachedFriends, Level);
+        Until(() => list != null);
+        return list;
+    }
+
+    int OnlineScore(string userId)
+    {
+        int? score = null;
+        ValranorDatabase.Instance.GetScore(userId, Level, (ok, s) => score = s);
+        Until(() => score != null);
+        return score.Value;
+    }
+
+    static string Show(IEnumerable<ValranorHighscoreManager.HighscoreUser> users)
+    {
+        return string.Join(", ", users.Select(u => u.FirstName + " " + u.Score));
+    }
+
+    string ShownRows()
+    {
+        return string.Join(", ", rows.friendScores.Where(r => r.gameObject.activeSelf).Select(r => r.firstName.text + " " + r.highscore.text));
+    }
+
+    [Fact]
+    public void Connecting_LogsInToServerAndDatabase_CachesFriends_RaisesOnConnected()
+    {
+        StartGame();
+        var connected = 0;
+        ValranorSocialManager.OnConnected += () => connected++;
+
+        Assert.False(ValranorSocialManager.SocialManager.IsLoggedIn());
+        Assert.True(Connect());
+
+        Assert.Equal(1, connected);
+        Assert.True(ValranorSocialManager.SocialManager.IsLoggedIn());
+        Assert.Equal("Robin", ValranorSocialManager.SocialManager.GetUserProfile().FirstName);
+        Assert.Equal(new[] { "Kim", "Sasha" }, ValranorSocialManager.Instance.CachedFriends.Select(f => f.FirstName));
+        // the database is open: a score saved is read back from the database file
+        ValranorDatabase.Instance.SaveScore("1001", Level, 120);
+        Assert.Equal(120, OnlineScore("1001"));
+    }
+
+    [Fact]
+    public void EmptyAccessToken_FailsTheLogin()
+    {
+        WriteAccount("");
+        StartGame();
+        var connected = 0;
+        ValranorSocialManager.OnConnected += () => connected++;
+
+        Assert.False(Connect());
+
+        Assert.Equal(0, connected);
+        Assert.Empty(ValranorSocialManager.Instance.CachedFriends);
+        Assert.Throws<InvalidOperationException>(() => ValranorDatabase.Instance.SaveScore("1001", Level, 1));
+    }
+
+    [Fact]
+    public void HighscoreList_BestFirst_FriendsWithoutScoreAtZero_ShownInTheRows()
+    {
+        File.WriteAllText(Path.Combine(dir, "firebase.json"),
+            "{\"users\":{\"1001\":{\"scores\":{\"level1\":300}},\"1002\":{\"scores\":{\"level1\":500}}}}");
+        StartGame();
+        Assert.True(Connect());
+
+        Assert.Equal("Kim 500, Robin 300, Sasha 0", Show(Download()));
+
+        ValranorHighscoreManager.Instance.RefreshHighscore(Level);
+        Assert.Equal("Kim 500, Robin 300, Sasha 0", ShownRows());
+        Assert.False(rows.connectToFacebookButton.activeSelf);
+    }
+
+    [Fact]
+    public void SelfScore_SavedOnlyWhenItBeatsTheOnlineOne()
+    {
+        File.WriteAllText(Path.Combine(dir, "firebase.json"), "{\"users\":{\"1001\":{\"scores\":{\"level1\":300}}}}");
+        StartGame();
+        Assert.True(Connect());
+        Download();
+
+        ValranorHighscoreManager.Instance.SetSelfScore(Level, 250);
+        Assert.Equal(300, OnlineScore("1001"));
+
+        ValranorHighscoreManager.Instance.SetSelfScore(Level, 420);
+        Assert.Equal(420, OnlineScore("1001"));
+        Assert.Equal("Robin 420, Kim 0, Sasha 0", ShownRows());
+    }
+
+    [Fact]
+    public void ListKeptOnQuit_IsReadBackOnTheNextStart()
+    {
+        File.WriteAllText(Path.Combine(dir, "firebase.json"), "{\"users\":{\"1003\":{\"scores\":{\"level1\":70}}}}");
+        StartGame();
+        Assert.True(Connect());
+        Download();
+        Host.SendApplicationQuit();
+
+        StartGame();
+        Assert.False(ValranorSocialManager.SocialManager.IsLoggedIn());
+        ValranorHighscoreManager.Instance.RefreshHighscore(Level);
+        Assert.Equal("Sasha 70, Kim 0, Robin 0", ShownRows());
+    }
+}
