@@ -17,7 +17,7 @@ public class GameCoreTests : IDisposable
 
     public GameCoreTests()
     {
-        Host.Reset(dir); var w = File.AppendText("/tmp/core_log.txt"); w.AutoFlush = true; Console.SetOut(w);
+        Host.Reset(dir);
         // The game's static events and queues outlive a scene, as in Unity: drop what earlier tests left.
         foreach (Type t in new[] { typeof(UIStateManager), typeof(ValranorBehaviour), typeof(GameManager) })
         {
@@ -69,6 +69,7 @@ public class GameCoreTests : IDisposable
             scroll.content = (RectTransform)UI("Content", scroll.transform, 400 * screenMakers.Length, 600).transform;
             scroll.content.gameObject.AddComponent<OnContentChange>();
             scroll.gameObject.AddComponent<ScrollToContent>().scrollRect = scroll;
+            // The paywall hooks into the economy in its Awake; disabled, the economy stays out of the store.
             new GameObject("EconomyManager").AddComponent<EconomyManager>().enabled = false;
             foreach (var make in screenMakers)
             {

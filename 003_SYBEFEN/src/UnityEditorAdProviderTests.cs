@@ -12,8 +12,8 @@ public class UnityEditorAdProviderTests : AdProviderTest
 {
     public UnityEditorAdProviderTests(IAdProvider adProvider, MonoBehaviour expontentialBackOffCallbackRunner) : base(new AdManager(), adProvider, expontentialBackOffCallbackRunner)
     {
-        adManager.Init(new List<IAdProvider> { adProvider });
         adManager.SetAdCacheSettings(new AdCacheSettings().SetCacheAdFormatsOnInitialization(true).SetCacheAfterHide(true));
+        adManager.Init(new List<IAdProvider> { adProvider });
 
         // Image and video are both shown and hidden; image is also clicked and video completed.
         Tests = new List<AdTestNew>

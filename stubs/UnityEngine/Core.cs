@@ -382,7 +382,15 @@ namespace UnityEngine
 		public Vector2 sizeDelta
 		{
 			get { return size; }
-			set { size = value; }
+			set
+			{
+				bool changed = value != size;
+				size = value;
+				if (changed)
+				{
+					Engine.DimensionsChanged(this);
+				}
+			}
 		}
 
 		public Rect rect

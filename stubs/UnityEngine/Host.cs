@@ -133,6 +133,7 @@ namespace UnityEngine
 				}
 			}
 			Engine.ProcessDestroyQueue();
+			UI.ScrollRect.LayoutContents();
 		}
 
 		public static void Run(float seconds)
@@ -197,7 +198,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
 		internal static int pendingScene = -1;
 		internal static bool building;
-		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
 		internal static void Register(GameObject go)
 		{
@@ -371,16 +372,31 @@ namespace UnityEngine
 			}
 		}
 
+		internal static void DimensionsChanged(RectTransform t)
+		{
+			if (building)
+			{
+				return;
+			}
+			foreach (Component c in t.gameObject.components.ToList())
+			{
+				if (c is MonoBehaviour mb && IsRunning(mb))
+				{
+					Send(mb, "OnRectTransformDimensionsChange");
+				}
+			}
+		}
+
 		internal static void Send(MonoBehaviour mb, string name, params object[] args)
 		{
-			MethodInfo m = FindMethod(mb.GetType(), name);
+			MethodInfo m = FindMethod(mb.GetType(), name, args.Length);
 			if (m == null)
 			{
 				return;
 			}
 			try
 			{
-				m.Invoke(mb, m.GetParameters().Length == 0 ? null : args);
+				m.Invoke(mb, args);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -388,16 +404,16 @@ namespace UnityEngine
 			}
 		}
 
-		static MethodInfo FindMethod(Type type, string name)
+		static MethodInfo FindMethod(Type type, string name, int argCount)
 		{
-			if (!methods.TryGetValue((type, name), out MethodInfo found))
+			if (!methods.TryGetValue((type, name, argCount), out MethodInfo found))
 			{
 				for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
 				{
 					found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
+						.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == argCount);
 				}
-				methods[(type, name)] = found;
+				methods[(type, name, argCount)] = found;
 			}
 			return found;
 		}
@@ -647,7 +663,7 @@ namespace UnityEngine
 			{
 				if (invokes.Remove(i) && !i.target.destroyed)
 				{
-					MethodInfo m = FindMethod(i.target.GetType(), i.method);
+					MethodInfo m = FindMethod(i.target.GetType(), i.method, 0);
 					if (m == null)
 					{
 						Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");

@@ -1,5 +1,6 @@
 // Stands in for the Unity engine's UI: UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events and UnityEngine.SceneManagement.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 
@@ -95,7 +96,10 @@ namespace UnityEngine.UI
 
 	public class Text : Graphic
 	{
-		public string text = "";
+		string value = "";
+
+		// as in Unity, null is kept as ""
+		public string text { get { return value; } set { this.value = value ?? ""; } }
 		public Font font;
 		public int fontSize = 14;
 		public TextAnchor alignment;
@@ -148,6 +152,22 @@ namespace UnityEngine.UI
 		{
 			get { return -content.localPosition.x / Range; }
 			set { content.localPosition = new Vector3(-value * Range, content.localPosition.y, content.localPosition.z); }
+		}
+
+		// at the end of each frame the content is as wide as its active children in a row, as the scene's
+		// layout group and size fitter make it (a change reaches OnRectTransformDimensionsChange)
+		internal static void LayoutContents()
+		{
+			foreach (ScrollRect scroll in Engine.objects.Where(go => !go.destroyed && go.activeInHierarchy)
+				.SelectMany(go => go.components.OfType<ScrollRect>()).ToList())
+			{
+				RectTransform content = scroll.content;
+				if (content != null && content.childCount > 0)
+				{
+					float width = content.children.Where(c => c.gameObject.activeSelf).Sum(c => c is RectTransform r ? r.sizeDelta.x : 0);
+					content.sizeDelta = new Vector2(width, content.sizeDelta.y);
+				}
+			}
 		}
 	}
 

@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The first commit's check scenes (player/CheckScenes.cs) driven through the frame loop.
+public class CheckScenesTests
+{
+	static void Load(Action build)
+	{
+		Host.Reset(Path.Combine(Path.GetTempPath(), "checks_" + Guid.NewGuid().ToString("N")));
+		DG.Tweening.DOTween.KillAll();
+		Host.RegisterScene(0, build);
+		Host.LoadScene(0);
+	}
+
+	static Text[] Texts()
+	{
+		return Host.Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Text>()).Where(t => t != null).ToArray();
+	}
+
+	static string[] Lines(Color color)
+	{
+		return Texts().Where(t => t.color == color).Select(t => t.text).ToArray();
+	}
+
+	static void Press(string name)
+	{
+		Host.Objects.First(go => go.name == name && go.activeInHierarchy).GetComponent<Button>().onClick.Invoke();
+	}
+
+	static string Label(string name)
+	{
+		return Texts().First(t => t.name == name).text;
+	}
+
+	// job 17: one line per check; the market pack comes back unpaid, so it and the weapon it would fund are red
+	[Fact]
+	public void StoreChecksDrawALineEachAndTheManualActionsWork()
+	{
+		Load(CheckScenes.BuildStoreTest);
+		Host.Run(0.5f);
+		Assert.Equal(8, Lines(Color.green).Length);
+		Assert.Equal(new[] { "UserCancelled:BuyMarketItem_BuyCurrencyPack_ShowIAPDialogRecieveCoins",
+			"InsufficientBalance:BuyItem_BuyLifetimeVGWeapon_SuccessfullyPurchaseLifetimeVGWeapon" }, Lines(Color.red));
+
+		Press("GiveCoins");
+		Press("BuySingleUseVG");
+		Host.Run(0.1f);
+		Assert.Equal("Currency: 40", Label("CurrencyText"));
+		Assert.Equal("SingleUseVG: 3", Label("SingleUseVGCountText"));
+	}
+
+	// job 18: the prompt runs each editor test, the editor ad's buttons answer it; closing the video early fails its completion test
+	[Fact]
+	public void AdChecksRunTestByTestToTheEnd()
+	{
+		Load(() => CheckScenes.BuildAdTest(false));
+		Host.Run(0.1f);
+		foreach (string name in new[] { "Prompt", "WatchToEndButton", "Prompt", "CloseButton", "Prompt", "ClickButton", "WatchToEndButton", "Prompt", "CloseButton" })
+		{
+			Press(name == "Prompt" ? "New Game Object" : name);
+			Host.Run(0.1f);
+		}
+		Assert.Equal(3, Lines(Color.green).Length);
+		Assert.Equal(new[] { "UnityEditorAdProvider: VideoAdFormat-Show_Complete_CompleteTheShownAd`2: FAILED" }, Lines(Color.red));
+		Assert.Contains("All tests have been completed...", Texts().Select(t => t.text));
+	}
+
+	// the older AdTestHandler holds no tests, so it reports all completed at once
+	[Fact]
+	public void AdTestHandlerWithoutTestsCompletesAtOnce()
+	{
+		Load(() => CheckScenes.BuildAdTest(true));
+		Host.Run(0.1f);
+		Assert.Contains("All tests have been completed...", Texts().Select(t => t.text));
+	}
+}
