@@ -16,9 +16,6 @@ public static class Program
 {
 	const float FrameTime = 1f / 60f;
 
-	// delivers a remote push payload (`push JSON`); set by the push notification side
-	public static Action<string> Push;
-
 	static readonly ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
 
 	public static void Main(string[] args)
@@ -32,6 +29,7 @@ public static class Program
 		Host.Reset(data);
 		Host.RegisterScene(0, () => new GameObject("LoadingScreen").AddComponent<LoadingScreenBehaviour>());
 		Host.RegisterScene(1, MainScene.Build);
+		CheckScenes.Register(args);
 		Host.LoadScene(0);
 
 		Thread reader = new Thread(() =>
@@ -89,7 +87,7 @@ public static class Program
 						Host.SendApplicationPause(words[0] == "pause");
 						break;
 					case "push":
-						Push?.Invoke(rest);
+						Pushwoosh.ReceivePush(rest);
 						break;
 					case "show":
 						Show();
@@ -158,7 +156,8 @@ public static class Program
 		GameObject[] live = Host.Objects.Where(go => go.activeInHierarchy).ToArray();
 		foreach (Text text in live.SelectMany(go => go.GetComponents<Text>()).Where(t => t.enabled))
 		{
-			Console.WriteLine("text " + text.name + ": " + text.text.Replace("\n", "\\n"));
+			Console.WriteLine("text " + text.name + ": " + text.text.Replace("\n", "\\n")
+				+ (text.color == Color.green ? " [green]" : text.color == Color.red ? " [red]" : ""));
 		}
 		foreach (Button button in live.SelectMany(go => go.GetComponents<Button>()).Where(b => b.enabled && b.interactable))
 		{
