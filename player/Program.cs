@@ -107,7 +107,7 @@ public static class Program
 		}
 	}
 
-	static void Click(string name)
+	public static void Click(string name)
 	{
 		Button button = Host.Objects.Where(go => go.name == name && go.activeInHierarchy)
 			.Select(go => go.GetComponent<Button>()).FirstOrDefault(b => b != null && b.isActiveAndEnabled && b.interactable);
@@ -120,7 +120,7 @@ public static class Program
 	}
 
 	// drags the horizontal pager's content a fast 200 units to the left (next screen) or right (previous)
-	static void Swipe(int direction)
+	public static void Swipe(int direction)
 	{
 		ScrollRect pager = Host.Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<ScrollRect>())
 			.FirstOrDefault(s => s != null && s.isActiveAndEnabled);
@@ -150,9 +150,13 @@ public static class Program
 		}
 	}
 
-	static void Show()
+	public static void Show()
 	{
 		Console.WriteLine("scene " + Host.CurrentScene);
+		if (Host.CurrentScene == 1)
+		{
+			Console.WriteLine(MainScene.Describe());
+		}
 		GameObject[] live = Host.Objects.Where(go => go.activeInHierarchy).ToArray();
 		foreach (Text text in live.SelectMany(go => go.GetComponents<Text>()).Where(t => t.enabled))
 		{

@@ -612,6 +612,11 @@ namespace UnityEngine
 
 		static object CopyValue(object value, Dictionary<object, object> map, int depth)
 		{
+			if (value is Delegate call && call.Target is Object target && map.TryGetValue(target, out object targetClone))
+			{
+				// a listener on a component of the clone calls the clone's component, as Unity's persistent listeners do
+				return Delegate.CreateDelegate(call.GetType(), targetClone, call.Method);
+			}
 			if (value == null || value is string || value.GetType().IsValueType || value is Delegate)
 			{
 				return value;
