@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using SpriterDotNet;
@@ -108,7 +109,7 @@ public static class MainScene
 		}
 		GameObject boss = Prefab(Animated("Boss", "Default", "Hit_0", "Hit_1", "Hit_2", "Fail_0", "Death_0"));
 		boss.AddComponent<AudioSource>();
-		Set(boss.AddComponent<BossAnimation>(), "hitSounds", new[] { Clip("hit", 0.3f) });
+		Set(boss.AddComponent<BossAnimation>(), "hitSounds", new[] { new AudioClip("hit", 0.3f) });
 		Level(Screen<BossScreen>(content, screens++), "Level1", boss, true);
 		Level(Screen<BossScreen>(content, screens++), "Level2", boss, false);
 		Review(Screen<ReviewScreen>(content, screens++));
@@ -140,10 +141,19 @@ public static class MainScene
 		CandyUpgrader candy = Ui<CandyUpgrader>("CandyBag", ui, 400, 900);
 		Set(candy, "candyCountLabel", Label("Candy", candy.transform));
 		Set(candy, "candyBag", candy.gameObject.AddComponent<RawImage>());
+		// the two bag textures it switches between, and the bigger bags it shows from 100, 500, 1000 and 5000 candy
+		Set(candy, "candyBag_empty", new Texture { name = "CandyBagEmpty" });
+		Set(candy, "candyBag_full", new Texture { name = "CandyBagFull" });
+		for (int i = 1; i <= 4; i++)
+		{
+			GameObject bag = Ui("Bigbag" + i, candy.transform);
+			bag.SetActive(false);
+			Set(candy, "Bigbag" + i, bag);
+		}
 		economy.candyLabel = candy.GetComponentInChildren<Text>();
 		economy.spawnParent = Ui("Popups", ui).transform;
-		economy.energyPopup = Prefab(StorePopup("EnergyPopup", true)).GetComponent<PopupBehaviour>();
-		economy.groovePopup = Prefab(StorePopup("GroovePopup", false)).GetComponent<PopupBehaviour>();
+		economy.energyPopup = Prefab(StorePopup("EnergyPopup", economy, true)).GetComponent<PopupBehaviour>();
+		economy.groovePopup = Prefab(StorePopup("GroovePopup", economy, false)).GetComponent<PopupBehaviour>();
 		HasUnlimitedEnergyCheck unlimited = Ui<HasUnlimitedEnergyCheck>("UnlimitedEnergy", ui, -400, 950);
 		unlimited.unlimitedSign = unlimited.gameObject.AddComponent<RawImage>();
 		unlimited.unlimitedSign.enabled = false;
@@ -169,7 +179,7 @@ public static class MainScene
 		result.starParent = Stars(result.transform);
 		BossEffects effects = Ui<BossEffects>("BossEffects", ui);
 		gameManager.bossEffects = effects;
-		effects.frontAndBackFinishTransforms = new System.Collections.Generic.List<Transform> { Ui("FinishFront", effects.transform).transform, Ui("FinishBack", effects.transform).transform };
+		effects.frontAndBackFinishTransforms = new List<Transform> { Ui("FinishFront", effects.transform).transform, Ui("FinishBack", effects.transform).transform };
 		effects.hitEffect = Prefab(Ui("Hit", null));
 		effects.hitEffect.AddComponent<RawImage>();
 		effects.smackLabel = Prefab(Ui("SmackLabel", null));
@@ -225,13 +235,6 @@ public static class MainScene
 		return screen;
 	}
 
-	static AudioClip Clip(string name, float seconds)
-	{
-		AudioClip clip = new AudioClip(name, seconds);
-		clip.name = name;
-		return clip;
-	}
-
 	static GameObject Animated(string name, params string[] animations)
 	{
 		GameObject go = Ui(name, null);
@@ -245,7 +248,7 @@ public static class MainScene
 		girl.girlAnimation.transform.SetParent(girl.transform, false);
 		girl.girlAnimation.gameObject.SetActive(false);
 		Set(girl, "CandyBag", Ui<RawImage>("CandyBag", girl.transform).gameObject);
-		Set(girl, "IntroSong_2_loop", Clip("IntroSong_2_loop", 8));
+		Set(girl, "IntroSong_2_loop", new AudioClip("IntroSong_2_loop", 8));
 		GameObject gather = Ui("GatherAndSmack", girl.transform);
 		GatherAndSmackBehaviour gatherAndSmack = gather.AddComponent<GatherAndSmackBehaviour>();
 		gatherAndSmack.wobbleBehaviour = gather.AddComponent<WobbleBehaviour>();
@@ -258,9 +261,9 @@ public static class MainScene
 	static void Tutorial(TutorialScreen1 tutorial, GameObject noteCircle)
 	{
 		tutorial.noteCircle = noteCircle;
-		tutorial.tutorialMusic_start = Clip("TutorialStart", 8);
-		tutorial.tutorialMusic_end = Clip("TutorialEnd", 2);
-		tutorial.tutorialTest = Clip("TutorialBeat", 8);
+		tutorial.tutorialMusic_start = new AudioClip("TutorialStart", 8);
+		tutorial.tutorialMusic_end = new AudioClip("TutorialEnd", 2);
+		tutorial.tutorialTest = new AudioClip("TutorialBeat", 8);
 		Transform t = tutorial.transform;
 		tutorial.brosApproachArrows = Ui<RawImage>("brosApproachArrows", t).rectTransform;
 		tutorial.butAReal = Words(t, 7);
@@ -440,7 +443,7 @@ public static class MainScene
 		GameObject go = Ui("NoteCircle", null);
 		NoteCircle note = go.AddComponent<NoteCircle>();
 		Set(note, "audioSource", go.AddComponent<AudioSource>());
-		note.failSounds = new[] { Clip("fail", 0.3f) };
+		note.failSounds = new[] { new AudioClip("fail", 0.3f) };
 		Image inner = Ui<Image>("Inner", go.transform);
 		Set(note, "innerCircleTransform", inner.transform);
 		Set(note, "innerCircleImage", inner);
@@ -473,27 +476,27 @@ public static class MainScene
 		return go;
 	}
 
-	static GameObject StorePopup(string name, bool energy)
+	static GameObject StorePopup(string name, EconomyManager economy, bool energy)
 	{
 		GameObject go = Ui(name, null);
 		PopupBehaviour popup = go.AddComponent<PopupBehaviour>();
 		if (energy)
 		{
-			Shop(Press("BuyEnergyPack", go.transform, () => EconomyManager.Instance.BuyEnergyPack1()), "buy_energy_pack");
-			Button unlimited = Shop(Press("BuyUnlimitedEnergy", go.transform, () => EconomyManager.Instance.BuyUnlimitedEnergy()), "buy_unlimited_energy");
+			Shop(Press("BuyEnergyPack", go.transform, economy.BuyEnergyPack1), "buy_energy_pack");
+			Button unlimited = Shop(Press("BuyUnlimitedEnergy", go.transform, economy.BuyUnlimitedEnergy), "buy_unlimited_energy");
 			UnlimitedEnergyButton unlimitedButton = unlimited.gameObject.AddComponent<UnlimitedEnergyButton>();
 			unlimitedButton.button = unlimited;
 			unlimitedButton.rawImag = unlimited.gameObject.AddComponent<RawImage>();
-			Button ad = Shop(Press("WatchAdForEnergy", go.transform, () => EconomyManager.Instance.WatchAdForEnergy()), "ad_for_energy");
+			Button ad = Shop(Press("WatchAdForEnergy", go.transform, economy.WatchAdForEnergy), "ad_for_energy");
 			Label("EnergyForAd", ad.transform).gameObject.AddComponent<EnergyAdGainLabel>();
-			Shop(Press("BuyEnergyAndGroovePack", go.transform, () => EconomyManager.Instance.BuyEnergyAndGroovePack(
+			Shop(Press("BuyEnergyAndGroovePack", go.transform, () => economy.BuyEnergyAndGroovePack(
 				(result, item) => Debug.LogWarning("Buying '" + item + "': " + result))), "buy_energy_and_groove_pack");
 		}
 		else
 		{
-			Shop(Press("BuyGroovePack1", go.transform, () => EconomyManager.Instance.BuyGroovePack1()), "buy_groove_pack_1");
-			Shop(Press("BuyGroovePack2", go.transform, () => EconomyManager.Instance.BuyGroovePack2()), "buy_groove_pack_2");
-			Button ad = Shop(Press("WatchAdForGroove", go.transform, () => EconomyManager.Instance.WatchAdForGroove()), "ad_for_groove");
+			Shop(Press("BuyGroovePack1", go.transform, economy.BuyGroovePack1), "buy_groove_pack_1");
+			Shop(Press("BuyGroovePack2", go.transform, economy.BuyGroovePack2), "buy_groove_pack_2");
+			Button ad = Shop(Press("WatchAdForGroove", go.transform, economy.WatchAdForGroove), "ad_for_groove");
 			Label("GrooveForAd", ad.transform).gameObject.AddComponent<GrooveAdGainLabel>();
 		}
 		Press("Close" + name, go.transform, popup.ExitPopup);

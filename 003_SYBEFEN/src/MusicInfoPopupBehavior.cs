@@ -31,6 +31,7 @@ public class MusicInfoPopupBehavior : MonoBehaviour {
 		madeByVisitButton.gameObject.SetActive (true);
 		licenseButton.gameObject.SetActive (true);
 		
+		levelInfoFreeTextLabel.text = levelInfo.AboutLevelFreeText;
 		songNameLabel.text = levelInfo.MusicName;
 		madeByLabel.text = levelInfo.MadeBy;
 		licenseFreeTextLabel.text = levelInfo.LicenseFreeText;

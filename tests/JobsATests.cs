@@ -1,0 +1,252 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using SpriterDotNetUnity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// JOBS.md 1 (start), 2 (intro and tutorial), 3 (browse the levels), 10 (candy) and 16 (clear data), played
+// through the player's main scene with the player's input.
+public class JobsATests : IDisposable
+{
+	static readonly string[] tapToGoOn = { "YoBroPartGame", "NiceValranor", "BeatTimingExplanationTapToContinue", "LifeLineExplanationWaitForTap" };
+
+	readonly string dir = Path.Combine(Path.GetTempPath(), "jobsA_" + Guid.NewGuid().ToString("N"));
+
+	public void Dispose()
+	{
+		if (Directory.Exists(dir))
+			Directory.Delete(dir, true);
+	}
+
+	// a new run of the player on the data folder: the game's statics start fresh, as in a new process
+	void Run()
+	{
+		foreach (FieldInfo f in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly))
+		{
+			f.SetValue(null, null);
+		}
+		SpawnManager.SpawnedValraNors.Clear();
+		SpawnManager.rewardsInAir = 0;
+		TutorialScreen1.tutorialstate = "";
+		TutorialScreen1.isTutorialChecks = false;
+		TutorialScreen1.isPausedFisting = true;
+		ValranorBehaviour.isShouldReturn = true;
+		MainScene.Start(dir);
+		Host.Run(1.5f);
+	}
+
+	// a later run: the tutorial done on an earlier one
+	void LaterRun()
+	{
+		Host.Reset(dir);
+		PlayerPrefs.SetInt("has_completed_tutorial", 1);
+		Run();
+	}
+
+	static string Printed(Action action)
+	{
+		var lines = new StringWriter();
+		TextWriter old = Console.Out;
+		Console.SetOut(lines);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(old);
+		}
+		return lines.ToString();
+	}
+
+	static string Text(string name)
+	{
+		return Host.Objects.Where(go => go.name == name && go.activeInHierarchy).Select(go => go.GetComponent<Text>().text).First();
+	}
+
+	static bool Active(string name)
+	{
+		return Host.Objects.Any(go => go.name == name && go.activeInHierarchy);
+	}
+
+	static BaseScreen Current()
+	{
+		return ScreenManager.GetCurrentScreen();
+	}
+
+	// taps as a player does until the tutorial is left: the fist when a bro fist is in the air or the
+	// tutorial waits for a tap, a note circle where it shows once it is nearly full
+	static void PlayTutorial(float seconds)
+	{
+		for (float t = 0; t < seconds && !(Current() is BossScreen); t += 1f / 60f)
+		{
+			NoteCircle note = Host.Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<NoteCircle>())
+				.FirstOrDefault(n => n != null && !n.clicked && n.GetComponentInChildren<Image>().fillAmount > 0.9f);
+			if (note != null)
+			{
+				Host.Click(note.GetComponentInChildren<Collider2D>().transform.position);
+			}
+			else if ((SpawnManager.SpawnedValraNors.Count > 0 && !GameManager.instance.PlayerHandInAir || tapToGoOn.Contains(TutorialScreen1.tutorialstate))
+				&& Time.frameCount % 10 == 0)
+			{
+				Host.Click(Vector2.zero);
+			}
+			Host.Tick(1f / 60f);
+		}
+	}
+
+	[Fact]
+	public void Start_FirstRunPaysTheStarterPack_LaterRunRestoresBalancesAndRefreshTime()
+	{
+		Run();
+		Assert.IsType<LittleGirlScreen>(Current());
+		Assert.Equal((5, 5, true), (EconomyManager.Instance.Energy, EconomyManager.Instance.Groove, EconomyManager.Instance.HasPresent));
+		Assert.Equal(("5", "5"), (Text("Energy"), Text("Groove")));
+
+		// the smack's price, then the player leaves the game
+		EconomyManager.Instance.DoPlayAtCost(1, null);
+		DateTime refresh = EconomyManager.Instance.energyRefresher.RefreshDate;
+		Host.SendApplicationPause(true);
+		Host.SendApplicationQuit();
+
+		Run();
+		Assert.IsType<LittleGirlScreen>(Current());
+		Assert.Equal((4, 5), (EconomyManager.Instance.Energy, EconomyManager.Instance.Groove));
+		Assert.Equal(("4", "5"), (Text("Energy"), Text("Groove")));
+		Assert.Equal(refresh.ToUniversalTime(), EconomyManager.Instance.energyRefresher.RefreshDate.ToUniversalTime());
+		Assert.StartsWith("2m", Text("EnergyTimer"));
+	}
+
+	[Fact]
+	public void Tutorial_FirstRunPlaysItOnTheBeatToTheFirstLevel_LaterRunStartsWithoutIt()
+	{
+		string printed = Printed(() =>
+		{
+			Run();
+			Assert.Equal(State.Tutorial, UIStateManager.instance.CurrentState);
+			Host.Run(10);
+			Program.Click("SmackGirl");
+			Assert.Equal("Point_Hit_Text", Object.FindObjectOfType<littleGirlAnimation>().GetComponent<SpriterDotNetBehaviour>().Animator.CurrentAnimation.Name);
+			Program.Swipe(-1);
+			Host.Run(2);
+			Assert.IsType<TutorialScreen1>(Current());
+			PlayTutorial(150);
+			Host.Run(2);
+		});
+
+		for (int step = 0; step <= 5; step++)
+		{
+			Assert.Contains("progression Start Tutorial:" + step, printed);
+			Assert.Contains("progression Complete Tutorial:" + step, printed);
+		}
+		Assert.Equal(1, PlayerPrefs.GetInt("has_completed_tutorial"));
+		Assert.Equal("Level1", Current().name);
+
+		printed = Printed(Run);
+		Assert.DoesNotContain("Tutorial", printed);
+		Assert.Empty(Host.Objects.Where(go => go.GetComponent<TutorialScreen1>() != null));
+		Assert.Equal(State.InMenu, UIStateManager.instance.CurrentState);
+		Assert.IsType<LittleGirlScreen>(Current());
+		Assert.Equal("Level1", ScreenManager.GetScreen(1).name);
+	}
+
+	[Fact]
+	public void Browse_JumpersSwipesAndLevelInfo_LockedLevelDoesNotStart()
+	{
+		Host.Reset(dir);
+		PlayerData.SaveData(new PlayerData.PlayerLevelData { LevelId = "level_1", Stars = 2, Score = 1234, PreviousScore = 1000, Locked = false });
+		LaterRun();
+
+		Program.Click("JumpNext");
+		Host.Run(2);
+		Assert.Equal("Level1", Current().name);
+		Assert.Equal(("Bro Beat", "Valranor Crew", "1234", "Last Score: 1000"), (Text("MusicTitle"), Text("MadeBy"), Text("HighScore"), Text("LastScore")));
+		Assert.Equal(new[] { 1f, 1f, 0.4f }, CommonLevelInfoManager.instance.starsTransform.GetComponentsInChildren<RawImage>().Select(s => s.color.a));
+
+		Program.Swipe(-1);
+		Host.Run(2);
+		Assert.Equal("Level2", Current().name);
+		Assert.Equal(("Candy Thief", "", ""), (Text("MusicTitle"), Text("HighScore"), Text("LastScore")));
+		Assert.False(Active("Smack"));
+		GameManager.instance.StartGame();
+		Assert.Equal((State.InMenu, 5), (UIStateManager.instance.CurrentState, EconomyManager.Instance.Energy));
+
+		// back: first to the furthest open level, from there to the first screen
+		Program.Click("JumpBack");
+		Host.Run(2);
+		Assert.Equal("Level1", Current().name);
+		Program.Click("JumpBack");
+		Host.Run(2);
+		Assert.IsType<LittleGirlScreen>(Current());
+		Program.Swipe(-1);
+		Host.Run(2);
+		Assert.Equal("Level1", Current().name);
+	}
+
+	[Fact]
+	public void MusicCredits_ShowTheLevelsTexts_AndOpenOnlyItsLinks()
+	{
+		LaterRun();
+		Program.Click("JumpNext");
+		Host.Run(2);
+		Program.Click("Credits");
+		Host.Run(1);
+		Assert.Equal(("Level 1 of Valranor.", "Bro Beat", "Valranor Crew", "Placeholder music: silence."), (Text("About"), Text("Song"), Text("Author"), Text("License")));
+		Assert.False(Active("Listen") || Active("Visit") || Active("LicenseLink"));
+		Program.Click("CloseCredits");
+		Host.Run(1);
+		Assert.False(Active("MusicCredits(Clone)"));
+
+		Program.Swipe(-1);
+		Host.Run(2);
+		Program.Click("Credits");
+		Host.Run(1);
+		Assert.Equal("Level 2 of Valranor.", Text("About"));
+		Assert.False(Active("Visit") || Active("LicenseLink"));
+		Assert.Contains("OpenURL: https://example.org/listen/candy-thief", Printed(() => Program.Click("Listen")));
+	}
+
+	static void CollectCandy(int amount)
+	{
+		SpawnManager.instance.SpawnCandyReward(0, amount);
+		Host.Run(0.5f);
+		Program.Click("Collect");
+		Host.Run(1);
+	}
+
+	[Fact]
+	public void Candy_RewardsRaiseTheCount_LabelShowsTheNextLevel_AndTheBagChanges()
+	{
+		LaterRun();
+		RawImage bag = CandyUpgrader.instance.GetComponent<RawImage>();
+		CollectCandy(15);
+		Assert.Equal(("15/20", "CandyBagEmpty"), (Text("Candy"), bag.texture.name));
+
+		CollectCandy(90);
+		Assert.Equal(("105/500", "CandyBagFull"), (Text("Candy"), bag.texture.name));
+		Assert.True(Active("Bigbag1"));
+		Assert.False(Active("Bigbag2"));
+
+		Run();
+		Assert.Equal("105/500", Text("Candy"));
+	}
+
+	[Fact]
+	public void ClearData_WipesTheStoreBalances()
+	{
+		Run();
+		EconomyManager.Instance.DoPlayAtCost(1, null);
+		Program.Click("ClearData");
+		Assert.False(EconomyManager.Instance.HasPresent);
+
+		// with the starter pack wiped too, the next run pays it again
+		Run();
+		Assert.Equal(5, EconomyManager.Instance.Energy);
+	}
+}
