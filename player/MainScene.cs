@@ -246,7 +246,6 @@ public static class MainScene
 	{
 		girl.girlAnimation = Animated("Girl", "Default_lillipop_lick", "Default_lillipop_steal", "Default_text", "Point_Text", "Point_Hit_Text").AddComponent<littleGirlAnimation>();
 		girl.girlAnimation.transform.SetParent(girl.transform, false);
-		girl.girlAnimation.gameObject.SetActive(false);
 		Set(girl, "CandyBag", Ui<RawImage>("CandyBag", girl.transform).gameObject);
 		Set(girl, "IntroSong_2_loop", new AudioClip("IntroSong_2_loop", 8));
 		GameObject gather = Ui("GatherAndSmack", girl.transform);

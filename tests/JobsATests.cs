@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using SpriterDotNetUnity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -132,7 +131,7 @@ public class JobsATests : IDisposable
 			Assert.Equal(State.Tutorial, UIStateManager.instance.CurrentState);
 			Host.Run(10);
 			Program.Click("SmackGirl");
-			Assert.Equal("Point_Hit_Text", Object.FindObjectOfType<littleGirlAnimation>().GetComponent<SpriterDotNetBehaviour>().Animator.CurrentAnimation.Name);
+			Assert.Equal("Point_Hit_Text", Object.FindObjectOfType<littleGirlAnimation>().currentAnimation);
 			Program.Swipe(-1);
 			Host.Run(2);
 			Assert.IsType<TutorialScreen1>(Current());
@@ -150,7 +149,7 @@ public class JobsATests : IDisposable
 
 		printed = Printed(Run);
 		Assert.DoesNotContain("Tutorial", printed);
-		Assert.Empty(Host.Objects.Where(go => go.GetComponent<TutorialScreen1>() != null));
+		Assert.Null(Object.FindObjectOfType<TutorialScreen1>());
 		Assert.Equal(State.InMenu, UIStateManager.instance.CurrentState);
 		Assert.IsType<LittleGirlScreen>(Current());
 		Assert.Equal("Level1", ScreenManager.GetScreen(1).name);

@@ -169,8 +169,7 @@ public class JobsCTests : IDisposable
 		{
 			Assert.Contains("Failed to buy 'se.sybefen.valranor." + item + "'. User cancelled the purchase", output);
 		}
-		// the offer is missing from ValranorStoreAssets' catalogue
-		Assert.Contains("Buying 'se.sybefen.valranor.energy_and_groove_pack': ItemIdNotFound", output);
+		Assert.Contains("Buying 'se.sybefen.valranor.energy_and_groove_pack': UserCancelled", output);
 		Assert.Equal(0, EconomyManager.Instance.Energy);
 		Assert.Equal(0, EconomyManager.Instance.Groove);
 		Assert.False(EconomyManager.Instance.HasUnlimitedEnergy);

@@ -125,14 +125,7 @@ public class StoreTests : IDisposable
     }
 
     [Fact]
-    public void UnknownId_ItemIdNotFound()
-    {
-        // EconomyManager.BuyEnergyAndGroovePack buys this id; the catalogue has no entry for it.
-        Assert.Equal(PurchaseResult.ItemIdNotFound, Buy("se.sybefen.valranor.energy_and_groove_pack"));
-    }
-
-    [Fact]
-    public void BuyWhileOnePending_AnotherPurchaseInProgress_AndThePendingOneGoesThrough()
+    public void BuyWhileOnePending_AnotherPurchaseInProgress_AndAnUnknownId_ItemIdNotFound()
     {
         store.GiveItem(Energy, 99999);
         var results = new List<(PurchaseResult, string)>();

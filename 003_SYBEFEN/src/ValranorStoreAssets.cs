@@ -1,6 +1,6 @@
 /*
  * Defines the store catalogue: three virtual currencies, three currency packs bought through the
- * platform market, and four goods. Every entry is keyed by one of the id constants below. Each
+ * platform market, and five goods. Every entry is keyed by one of the id constants below. Each
  * override builds a new array on every call. A market purchase uses the same id as its item, so
  * that id must match the product set up in the store.
  */
@@ -28,7 +28,7 @@ public class ValranorStoreAssets : BaseStoreAssetsConvertable
 
 	/// <summary>
 	/// The starter pack and special offer amounts sit beside the pack sizes, but no entry in this
-	/// class reads them.
+	/// class reads them: EconomyManager credits them itself.
 	/// </summary>
 	public const int STARTER_PACK_1_ENERGY_CURRENCY_AMOUNT = 5;
 	public const int STARTER_PACK_1_GROOVE_CURRENCY_AMOUNT = 5;
@@ -66,12 +66,14 @@ public class ValranorStoreAssets : BaseStoreAssetsConvertable
 	public override VirtualGood[] GetGoods()
 	{
 		// The present and the starter pack are priced at 99999 energy currency. Unlimited energy
-		// and the paywall unlock are bought through the market under their own ids.
+		// and the paywall unlock, like the energy and groove offer, are bought through the market under
+		// their own ids.
 		return new VirtualGood[] {
 			new SingleUseVG(PRESENT_ITEM_ID, "An awesome Present!", "A present filled with fun!", new PurchaseWithVirtualItem(CURRENCY_ENERGY_ITEM_ID, 99999)),
 			new LifetimeVG(ENERGY_UNLIMITED_ITEM_ID, "Unlimited Energy", "An IAP which grants the buyer unlimited energy.", new PurchaseWithMarket(ENERGY_UNLIMITED_ITEM_ID)),
 			new LifetimeVG(STARTER_PACK_1_ITEM_ID, "Starter pack", "Starter pack with goodies", new PurchaseWithVirtualItem(CURRENCY_ENERGY_ITEM_ID, 99999)),
 			new LifetimeVG(PAYWALL_1_ITEM_ID, "Unlock the Rest", "Sneak past the wall to continue Beating the Bullies!", new PurchaseWithMarket(PAYWALL_1_ITEM_ID)),
+			new SingleUseVG(SPECIAL_OFFER_1_ITEM_ID, "Energy and Groove", "A pack with Energy and Groove.", new PurchaseWithMarket(SPECIAL_OFFER_1_ITEM_ID)),
 		};
 	}
 
