@@ -12,18 +12,7 @@ public class AnalyticsTests
 {
     static string[] Printed(Action action)
     {
-        var original = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(original);
-        }
-        return output.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("GameAnalytics: ")).ToArray();
+        return PlayerRun.Printed(action).Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("GameAnalytics: ")).ToArray();
     }
 
     [Fact]

@@ -19,15 +19,7 @@ public class GameCoreTests : IDisposable
     {
         Host.Reset(dir);
         // The game's static events and queues outlive a scene, as in Unity: drop what earlier tests left.
-        foreach (Type t in new[] { typeof(UIStateManager), typeof(ValranorBehaviour), typeof(GameManager) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                f.SetValue(null, null);
-            }
-        }
-        SpawnManager.SpawnedValraNors.Clear();
-        TutorialScreen1.isTutorialChecks = false;
+        PlayerRun.FreshStatics();
     }
 
     public void Dispose()

@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static PlayerRun;
 using Object = UnityEngine.Object;
 
 // JOBS.md 1 (start), 2 (intro and tutorial), 3 (browse the levels), 10 (candy) and 16 (clear data), played
@@ -19,59 +19,6 @@ public class JobsATests : IDisposable
 	{
 		if (Directory.Exists(dir))
 			Directory.Delete(dir, true);
-	}
-
-	// a new run of the player on the data folder: the game's statics start fresh, as in a new process
-	void Run()
-	{
-		foreach (FieldInfo f in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
-			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-			.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly))
-		{
-			f.SetValue(null, null);
-		}
-		SpawnManager.SpawnedValraNors.Clear();
-		SpawnManager.rewardsInAir = 0;
-		TutorialScreen1.tutorialstate = "";
-		TutorialScreen1.isTutorialChecks = false;
-		TutorialScreen1.isPausedFisting = true;
-		ValranorBehaviour.isShouldReturn = true;
-		MainScene.Start(dir);
-		Host.Run(1.5f);
-	}
-
-	// a later run: the tutorial done on an earlier one
-	void LaterRun()
-	{
-		Host.Reset(dir);
-		PlayerPrefs.SetInt("has_completed_tutorial", 1);
-		Run();
-	}
-
-	static string Printed(Action action)
-	{
-		var lines = new StringWriter();
-		TextWriter old = Console.Out;
-		Console.SetOut(lines);
-		try
-		{
-			action();
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return lines.ToString();
-	}
-
-	static string Text(string name)
-	{
-		return Host.Objects.Where(go => go.name == name && go.activeInHierarchy).Select(go => go.GetComponent<Text>().text).First();
-	}
-
-	static bool Active(string name)
-	{
-		return Host.Objects.Any(go => go.name == name && go.activeInHierarchy);
 	}
 
 	static BaseScreen Current()
@@ -103,7 +50,7 @@ public class JobsATests : IDisposable
 	[Fact]
 	public void Start_FirstRunPaysTheStarterPack_LaterRunRestoresBalancesAndRefreshTime()
 	{
-		Run();
+		Run(dir);
 		Assert.IsType<LittleGirlScreen>(Current());
 		Assert.Equal((5, 5, true), (EconomyManager.Instance.Energy, EconomyManager.Instance.Groove, EconomyManager.Instance.HasPresent));
 		Assert.Equal(("5", "5"), (Text("Energy"), Text("Groove")));
@@ -114,7 +61,7 @@ public class JobsATests : IDisposable
 		Host.SendApplicationPause(true);
 		Host.SendApplicationQuit();
 
-		Run();
+		Run(dir);
 		Assert.IsType<LittleGirlScreen>(Current());
 		Assert.Equal((4, 5), (EconomyManager.Instance.Energy, EconomyManager.Instance.Groove));
 		Assert.Equal(("4", "5"), (Text("Energy"), Text("Groove")));
@@ -127,7 +74,7 @@ public class JobsATests : IDisposable
 	{
 		string printed = Printed(() =>
 		{
-			Run();
+			Run(dir);
 			Assert.Equal(State.Tutorial, UIStateManager.instance.CurrentState);
 			Host.Run(10);
 			Program.Click("SmackGirl");
@@ -147,7 +94,7 @@ public class JobsATests : IDisposable
 		Assert.Equal(1, PlayerPrefs.GetInt("has_completed_tutorial"));
 		Assert.Equal("Level1", Current().name);
 
-		printed = Printed(Run);
+		printed = Printed(() => Run(dir));
 		Assert.DoesNotContain("Tutorial", printed);
 		Assert.Null(Object.FindObjectOfType<TutorialScreen1>());
 		Assert.Equal(State.InMenu, UIStateManager.instance.CurrentState);
@@ -160,7 +107,7 @@ public class JobsATests : IDisposable
 	{
 		Host.Reset(dir);
 		PlayerData.SaveData(new PlayerData.PlayerLevelData { LevelId = "level_1", Stars = 2, Score = 1234, PreviousScore = 1000, Locked = false });
-		LaterRun();
+		LaterRun(dir);
 
 		Program.Click("JumpNext");
 		Host.Run(2);
@@ -191,7 +138,7 @@ public class JobsATests : IDisposable
 	[Fact]
 	public void MusicCredits_ShowTheLevelsTexts_AndOpenOnlyItsLinks()
 	{
-		LaterRun();
+		LaterRun(dir);
 		Program.Click("JumpNext");
 		Host.Run(2);
 		Program.Click("Credits");
@@ -222,7 +169,7 @@ public class JobsATests : IDisposable
 	[Fact]
 	public void Candy_RewardsRaiseTheCount_LabelShowsTheNextLevel_AndTheBagChanges()
 	{
-		LaterRun();
+		LaterRun(dir);
 		RawImage bag = CandyUpgrader.instance.GetComponent<RawImage>();
 		CollectCandy(15);
 		Assert.Equal(("15/20", "CandyBagEmpty"), (Text("Candy"), bag.texture.name));
@@ -232,20 +179,20 @@ public class JobsATests : IDisposable
 		Assert.True(Active("Bigbag1"));
 		Assert.False(Active("Bigbag2"));
 
-		Run();
+		Run(dir);
 		Assert.Equal("105/500", Text("Candy"));
 	}
 
 	[Fact]
 	public void ClearData_WipesTheStoreBalances()
 	{
-		Run();
+		Run(dir);
 		EconomyManager.Instance.DoPlayAtCost(1, null);
 		Program.Click("ClearData");
 		Assert.False(EconomyManager.Instance.HasPresent);
 
 		// with the starter pack wiped too, the next run pays it again
-		Run();
+		Run(dir);
 		Assert.Equal(5, EconomyManager.Instance.Energy);
 	}
 }

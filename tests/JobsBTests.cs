@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Soomla.Store;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static PlayerRun;
 
 // JOBS.md 4, 5 and 6 played through the player's main scene on a later run (tutorial done): playing
 // level 1 on the beat, smacking without energy, failing and continuing.
@@ -19,20 +19,8 @@ public class JobsBTests : IDisposable
 
 	public JobsBTests()
 	{
-		// the game's static events outlive a scene, as in Unity: drop what earlier tests left
-		foreach (FieldInfo f in typeof(GameManager).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-			.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.DeclaringType.ContainsGenericParameters))
-		{
-			f.SetValue(null, null);
-		}
-		SpawnManager.SpawnedValraNors.Clear();
-		TutorialScreen1.isTutorialChecks = false;
-		ValranorBehaviour.isShouldReturn = true;
 		// a later run: the tutorial is done, the game opens on the intro screen and a swipe shows level 1
-		Host.Reset(dir);
-		PlayerPrefs.SetInt("has_completed_tutorial", 1);
-		MainScene.Start(dir);
-		Host.Run(2);
+		LaterRun(dir, 2);
 		Program.Swipe(-1);
 		Host.Run(2);
 		GameManager.OnBeatResult += results.Add;
@@ -48,16 +36,6 @@ public class JobsBTests : IDisposable
 	static EconomyManager Economy { get { return EconomyManager.Instance; } }
 
 	static State CurrentState { get { return UIStateManager.instance.CurrentState; } }
-
-	static bool Active(string name)
-	{
-		return Host.Objects.Any(go => go.name == name && go.activeInHierarchy);
-	}
-
-	static string Text(string name)
-	{
-		return Host.Objects.Where(go => go.name == name && go.activeInHierarchy).Select(go => go.GetComponent<Text>().text).First();
-	}
 
 	// the bag label reads count/next level
 	static int Candy()

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Facebook;
 using Soomla;
@@ -9,6 +8,7 @@ using Soomla.Store;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static PlayerRun;
 
 // JOBS.md 7, 8, 9, 11 and 12 through the player's main scene: refills and the present, the store, ads for
 // energy or groove, the review screen and the paywall. Progress is set up as saved data, not played.
@@ -22,16 +22,11 @@ public class JobsCTests : IDisposable
 	readonly TextWriter console = Console.Out;
 	readonly string accountFile = FB.AccountFile;
 
+	// a player past the tutorial; each test saves its progress, then plays
 	public JobsCTests()
 	{
-		// the game's static events outlive a scene, as in Unity: drop what earlier tests left
-		foreach (FieldInfo f in typeof(GameManager).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-			.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.DeclaringType.ContainsGenericParameters))
-		{
-			f.SetValue(null, null);
-		}
-		Host.Reset(dir);
-		PlayerPrefs.SetInt("has_completed_tutorial", 1);
+		FreshStatics();
+		TutorialDone(dir);
 		Console.SetOut(lines);
 	}
 
@@ -73,24 +68,9 @@ public class JobsCTests : IDisposable
 		Host.Run(seconds);
 	}
 
-	static string Text(string name)
-	{
-		return Host.Objects.First(go => go.name == name && go.activeInHierarchy).GetComponent<Text>().text;
-	}
-
-	static bool Active(string name)
-	{
-		return Host.Objects.Any(go => go.name == name && go.activeInHierarchy);
-	}
-
 	static T Find<T>() where T : Component
 	{
 		return Host.Objects.Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
-	}
-
-	static int Rewards()
-	{
-		return Host.Objects.Count(go => go.activeInHierarchy && go.GetComponent<RewardBehaviour>() != null);
 	}
 
 	static bool Locked(string levelId)

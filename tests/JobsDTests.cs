@@ -1,13 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Facebook;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 // JOBS.md 13 (social and high scores), 14 (push notifications) and 15 (analytics), played through the
 // player's main scene with the player's input, on a later run (tutorial done) at the first level.
@@ -30,51 +29,6 @@ public class JobsDTests : IDisposable
 		Directory.Delete(dir, true);
 	}
 
-	// a run of the player on the data folder after the tutorial, the game's statics fresh as in a new process
-	void LaterRun()
-	{
-		Host.Reset(dir);
-		PlayerPrefs.SetInt("has_completed_tutorial", 1);
-		PlayerPrefs.Save();
-		foreach (FieldInfo f in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
-			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-			.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly))
-		{
-			f.SetValue(null, null);
-		}
-		SpawnManager.SpawnedValraNors.Clear();
-		SpawnManager.rewardsInAir = 0;
-		MainScene.Start(dir);
-		Host.Run(1.5f);
-	}
-
-	static string Printed(Action action)
-	{
-		var lines = new StringWriter();
-		TextWriter old = Console.Out;
-		Console.SetOut(lines);
-		try
-		{
-			action();
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return lines.ToString();
-	}
-
-	// frames until done, in real time too where the game waits for the loopback game server
-	static void Until(Func<bool> done, int frames = 600, int sleep = 2)
-	{
-		for (int i = 0; i < frames && !done(); i++)
-		{
-			Host.Tick(1f / 60f);
-			Thread.Sleep(sleep);
-		}
-		Assert.True(done());
-	}
-
 	static void ToFirstLevel()
 	{
 		Program.Swipe(-1);
@@ -88,11 +42,6 @@ public class JobsDTests : IDisposable
 			.Where(r => r != null).Select(r => r.firstName.text + " " + r.highscore.text));
 	}
 
-	static int Rewards()
-	{
-		return Host.Objects.Count(go => go.activeInHierarchy && go.GetComponent<RewardBehaviour>() != null);
-	}
-
 	[Fact]
 	public void Social_ConnectPaysOnce_ListsFriendsBestFirst_SavesABetterOwnScore_KeepsTheList()
 	{
@@ -100,7 +49,7 @@ public class JobsDTests : IDisposable
 			"{\"users\":{\"1002\":{\"scores\":{\"level_1\":500}},\"1001\":{\"scores\":{\"level_1\":300}},\"1003\":{\"scores\":{\"level_1\":100}}}}");
 		Host.Reset(dir);
 		PlayerData.SaveData(new PlayerData.PlayerLevelData { LevelId = "level_1", Score = 400, PreviousScore = 400, Stars = 2, HasReachedBoss = true, Locked = false });
-		LaterRun();
+		LaterRun(dir);
 		ToFirstLevel();
 
 		Program.Click("Connect");
@@ -115,7 +64,7 @@ public class JobsDTests : IDisposable
 		Host.SendApplicationQuit();
 
 		// a later run lists the kept scores before any login; connecting again pays nothing
-		LaterRun();
+		LaterRun(dir);
 		ToFirstLevel();
 		Assert.False(ValranorSocialManager.SocialManager.IsLoggedIn());
 		Assert.Equal("Kim 500, Robin 400, Sasha 100, Noor 0", Rows());
@@ -128,7 +77,7 @@ public class JobsDTests : IDisposable
 	[Fact]
 	public void Push_TokenOnStart_NotificationsAtRefillTimesOnPause_ClearedOnResume_PushCreditsEnergyAndGroove()
 	{
-		string started = Printed(LaterRun);
+		string started = Printed(() => LaterRun(dir));
 		Assert.Contains("Pushwoosh: registered, token token-VALRA-N0R00", started);
 		Program.Click("Gift");
 		ToFirstLevel();
@@ -155,7 +104,7 @@ public class JobsDTests : IDisposable
 	[Fact]
 	public void Analytics_GiftLevelStartFailAndContinue_PrintTheirEvents()
 	{
-		LaterRun();
+		LaterRun(dir);
 		string printed = Printed(() =>
 		{
 			Program.Click("Gift");

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using Facebook;
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,8 +23,8 @@ public class SocialTests : IDisposable
         Directory.CreateDirectory(dir);
         FB.AccountFile = Path.Combine(dir, "facebook_user.json");
         WriteAccount("token-1001");
-        // handlers left on the static event by scenes of other tests
-        typeof(ValranorSocialManager).GetField("OnConnected", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        // handlers left on the static events by scenes of other tests
+        PlayerRun.FreshStatics();
     }
 
     public void Dispose()
@@ -66,21 +64,11 @@ public class SocialTests : IDisposable
         Host.LoadScene(1);
     }
 
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 1000 && !done(); i++)
-        {
-            Host.Tick(1 / 60f);
-            Thread.Sleep(2);
-        }
-        Assert.True(done());
-    }
-
     bool Connect()
     {
         bool? result = null;
         ValranorSocialManager.Instance.ConnectToFacebook(ok => result = ok);
-        Until(() => result != null);
+        PlayerRun.Until(() => result != null, 1000);
         return result.Value;
     }
 
@@ -89,7 +77,7 @@ public class SocialTests : IDisposable
         List<ValranorHighscoreManager.HighscoreUser> list = null;
         ValranorHighscoreManager.Instance.OnHighscoreDownloaded += (id, users) => list = users;
         ValranorHighscoreManager.Instance.DownloadHighscore(ValranorSocialManager.SocialManager.GetUserProfile(), ValranorSocialManager.Instance.CachedFriends, Level);
-        Until(() => list != null);
+        PlayerRun.Until(() => list != null, 1000);
         return list;
     }
 
@@ -97,7 +85,7 @@ public class SocialTests : IDisposable
     {
         int? score = null;
         ValranorDatabase.Instance.GetScore(userId, Level, (ok, s) => score = s);
-        Until(() => score != null);
+        PlayerRun.Until(() => score != null, 1000);
         return score.Value;
     }
 
