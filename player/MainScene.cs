@@ -16,12 +16,13 @@ public static class MainScene
 {
 	static string gameServer;
 
-	// resets the host on a data folder and starts the game from scene 0, as the player does (tests use it)
-	public static void Start(string dataFolder)
+	// resets the host on a data folder and starts the game from scene 0, the loading screen or a check scene
+	// in its place, as the player does (tests use it)
+	public static void Start(string dataFolder, System.Action checkScene = null)
 	{
 		Host.Reset(dataFolder);
 		DG.Tweening.DOTween.KillAll();
-		Host.RegisterScene(0, () => new GameObject("LoadingScreen").AddComponent<LoadingScreenBehaviour>());
+		Host.RegisterScene(0, checkScene ?? (() => new GameObject("LoadingScreen").AddComponent<LoadingScreenBehaviour>()));
 		Host.RegisterScene(1, Build);
 		Host.LoadScene(0);
 	}
@@ -62,11 +63,7 @@ public static class MainScene
 		ads.AddComponent<ValranorAdManager>();
 		UnityAdSettings adSettings = ads.AddComponent<UnityAdSettings>();
 		adSettings.UnityEditorAdProviderSettings = AdSettings(new UnityEditorAdProviderSettings(), false, false, false, true);
-		UnityEditorAdPopup adPopup = Prefab(Ui("EditorAdPopup", null)).AddComponent<UnityEditorAdPopup>();
-		adPopup.WatchToEndButton = Press("WatchToEndButton", adPopup.transform);
-		adPopup.ClickButton = Press("ClickButton", adPopup.transform);
-		adPopup.CloseButton = Press("CloseButton", adPopup.transform);
-		adSettings.UnityEditorAdProviderSettings.UnityEditorAd = adPopup;
+		adSettings.UnityEditorAdProviderSettings.UnityEditorAd = AdPopup();
 		adSettings.VungleAdProviderSettings = AdSettings(new VungleAdProviderSettings(), true, true, true, false);
 		adSettings.HeyzapAdProviderSettings = AdSettings(new HeyzapAdProviderSettings(), true, true, false, false);
 		adSettings.SupersonicAdProviderSettings = AdSettings(new SupersonicAdProviderSettings(), true, true, false, false);
@@ -226,6 +223,16 @@ public static class MainScene
 		Set(gameManager, "FailPopupHolder", fail);
 
 		Fill("GameManager.lastSpawnedNote", "BossScreen.boss", "BossScreen.lockOverlay");
+	}
+
+	// the editor ad as a prefab with its three buttons (the ad check scene's too)
+	public static UnityEditorAdPopup AdPopup()
+	{
+		UnityEditorAdPopup adPopup = Prefab(Ui("EditorAdPopup", null)).AddComponent<UnityEditorAdPopup>();
+		adPopup.WatchToEndButton = Press("WatchToEndButton", adPopup.transform);
+		adPopup.ClickButton = Press("ClickButton", adPopup.transform);
+		adPopup.CloseButton = Press("CloseButton", adPopup.transform);
+		return adPopup;
 	}
 
 	static T Screen<T>(GameObject content, int index) where T : BaseScreen

@@ -26,11 +26,7 @@ public static class Program
 		{
 			data = args[dataOption + 1];
 		}
-		Host.Reset(data);
-		Host.RegisterScene(0, () => new GameObject("LoadingScreen").AddComponent<LoadingScreenBehaviour>());
-		Host.RegisterScene(1, MainScene.Build);
-		CheckScenes.Register(args);
-		Host.LoadScene(0);
+		MainScene.Start(data, CheckScenes.For(args));
 
 		Thread reader = new Thread(() =>
 		{

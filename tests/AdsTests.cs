@@ -24,11 +24,7 @@ public class AdsTests
     AdManager Scene(bool editorOnUnity = true, bool vungleOnUnity = false)
     {
         var settings = new GameObject("UnityAdSettings").AddComponent<UnityAdSettings>();
-        var popup = Host.Prefab(new GameObject("Ad")).AddComponent<UnityEditorAdPopup>();
-        popup.WatchToEndButton = NewButton("Watch", popup);
-        popup.ClickButton = NewButton("Click", popup);
-        popup.CloseButton = NewButton("Close", popup);
-        settings.UnityEditorAdProviderSettings = new UnityEditorAdProviderSettings { UnityEditorAd = popup };
+        settings.UnityEditorAdProviderSettings = new UnityEditorAdProviderSettings { UnityEditorAd = MainScene.AdPopup() };
         settings.UnityEditorAdProviderSettings.SupportedPlatforms.Unity = editorOnUnity;
         settings.UnityEditorAdProviderSettings.SupportedAdFormats.VideoAdFormat = true;
         settings.VungleAdProviderSettings = new VungleAdProviderSettings { OsSpecifics = new VungleAdProviderSettings.OSSpecifics() };
@@ -41,16 +37,9 @@ public class AdsTests
         return ValranorAdManager.AdManager;
     }
 
-    static Button NewButton(string name, Component parent)
-    {
-        var button = new GameObject(name).AddComponent<Button>();
-        button.transform.SetParent(parent.transform);
-        return button;
-    }
-
     static void Press(string name)
     {
-        Host.Objects.First(go => go.name == name && go.activeInHierarchy).GetComponent<Button>().onClick.Invoke();
+        Program.Click(name);
         Host.Tick(1f / 60);
     }
 
@@ -68,7 +57,7 @@ public class AdsTests
         Assert.True(PopupOpen());
         Assert.False(adManager.IsCached<VideoAdFormat>());
 
-        Press("Watch");
+        Press("WatchToEndButton");
         Assert.True(answers.Single().DidComplete);
         Assert.Equal(new[] { Type.DidShow, Type.DidCache, Type.DidHide, Type.DidFinish }, events.Select(e => e.Type));
         Assert.All(events, e => Assert.IsType<UnityEditorAdProvider>(e.AdProvider));
@@ -80,9 +69,9 @@ public class AdsTests
     public void VideoClickedThenClosedEarlyCallsBackNotComplete()
     {
         Scene().Show<VideoAdFormat>(answers.Add);
-        Press("Click");
+        Press("ClickButton");
         Assert.True(PopupOpen());
-        Press("Close");
+        Press("CloseButton");
         Assert.False(answers.Single().DidComplete);
         Assert.True(events.Single(e => e.Type == Type.DidClick).DidClick);
         Assert.False(PopupOpen());
@@ -97,7 +86,7 @@ public class AdsTests
         adManager.Show<VideoAdFormat>(answers.Add);
         Assert.Equal(Type.DidFailToShow, answers.Single().Type);
 
-        Press("Watch");
+        Press("WatchToEndButton");
         Assert.Equal(new[] { false, true }, answers.Select(a => a.DidComplete));
     }
 

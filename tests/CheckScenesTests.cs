@@ -10,10 +10,7 @@ public class CheckScenesTests
 {
 	static void Load(Action build)
 	{
-		Host.Reset(Path.Combine(Path.GetTempPath(), "checks_" + Guid.NewGuid().ToString("N")));
-		DG.Tweening.DOTween.KillAll();
-		Host.RegisterScene(0, build);
-		Host.LoadScene(0);
+		MainScene.Start(Path.Combine(Path.GetTempPath(), "checks_" + Guid.NewGuid().ToString("N")), build);
 	}
 
 	static Text[] Texts()
@@ -26,16 +23,6 @@ public class CheckScenesTests
 		return Texts().Where(t => t.color == color).Select(t => t.text).ToArray();
 	}
 
-	static void Press(string name)
-	{
-		Host.Objects.First(go => go.name == name && go.activeInHierarchy).GetComponent<Button>().onClick.Invoke();
-	}
-
-	static string Label(string name)
-	{
-		return Texts().First(t => t.name == name).text;
-	}
-
 	// job 17: one line per check; the market pack comes back unpaid, so it and the weapon it would fund are red
 	[Fact]
 	public void StoreChecksDrawALineEachAndTheManualActionsWork()
@@ -46,11 +33,11 @@ public class CheckScenesTests
 		Assert.Equal(new[] { "UserCancelled:BuyMarketItem_BuyCurrencyPack_ShowIAPDialogRecieveCoins",
 			"InsufficientBalance:BuyItem_BuyLifetimeVGWeapon_SuccessfullyPurchaseLifetimeVGWeapon" }, Lines(Color.red));
 
-		Press("GiveCoins");
-		Press("BuySingleUseVG");
+		Program.Click("GiveCoins");
+		Program.Click("BuySingleUseVG");
 		Host.Run(0.1f);
-		Assert.Equal("Currency: 40", Label("CurrencyText"));
-		Assert.Equal("SingleUseVG: 3", Label("SingleUseVGCountText"));
+		Assert.Equal("Currency: 40", PlayerRun.Text("CurrencyText"));
+		Assert.Equal("SingleUseVG: 3", PlayerRun.Text("SingleUseVGCountText"));
 	}
 
 	// job 18: the prompt runs each editor test, the editor ad's buttons answer it; closing the video early fails its completion test
@@ -61,7 +48,7 @@ public class CheckScenesTests
 		Host.Run(0.1f);
 		foreach (string name in new[] { "Prompt", "WatchToEndButton", "Prompt", "CloseButton", "Prompt", "ClickButton", "WatchToEndButton", "Prompt", "CloseButton" })
 		{
-			Press(name == "Prompt" ? "New Game Object" : name);
+			Program.Click(name == "Prompt" ? "New Game Object" : name);
 			Host.Run(0.1f);
 		}
 		Assert.Equal(3, Lines(Color.green).Length);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Facebook;
 using Soomla;
 using Soomla.Store;
@@ -25,7 +24,6 @@ public class JobsCTests : IDisposable
 	// a player past the tutorial; each test saves its progress, then plays
 	public JobsCTests()
 	{
-		FreshStatics();
 		TutorialDone(dir);
 		Console.SetOut(lines);
 	}
@@ -56,10 +54,9 @@ public class JobsCTests : IDisposable
 		}
 	}
 
-	void Play(float seconds = 2)
+	void Play()
 	{
-		MainScene.Start(dir);
-		Host.Run(seconds);
+		Run(dir, 2);
 	}
 
 	static void Click(string name, float seconds = 0.5f)
@@ -249,11 +246,7 @@ public class JobsCTests : IDisposable
 	static void Connect()
 	{
 		Program.Click("ConnectFacebook");
-		for (int i = 0; i < 1000 && PlayerPrefs.GetInt("ConnectRewardGiven") == 0; i++)
-		{
-			Host.Tick(1f / 60f);
-			Thread.Sleep(2);
-		}
+		Until(() => PlayerPrefs.GetInt("ConnectRewardGiven") != 0, 1000);
 		Host.Run(2);
 	}
 

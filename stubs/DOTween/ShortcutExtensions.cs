@@ -91,12 +91,12 @@ namespace DG.Tweening
             return TweenManager.To(target, () => target.anchoredPosition, v => target.anchoredPosition = v, a => endValue, TweenManager.Lerp, duration);
         }
 
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
             return TweenManager.To(target, () => target.anchoredPosition, v => target.anchoredPosition = v, a => new Vector2(endValue, a.y), TweenManager.Lerp, duration);
         }
 
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
             return TweenManager.To(target, () => target.anchoredPosition, v => target.anchoredPosition = v, a => new Vector2(a.x, endValue), TweenManager.Lerp, duration);
         }

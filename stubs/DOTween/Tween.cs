@@ -1,7 +1,6 @@
 // Stands in for DOTween's Tween, Tweener and Sequence: delay, duration on the game clock, loops, callbacks and the sequence timeline.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace DG.Tweening
 {
@@ -9,7 +8,7 @@ namespace DG.Tweening
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
-    // Stored only: every tween runs linearly.
+    // Not applied: every tween runs linearly.
     public enum Ease
     {
         Linear, InBack, InCirc, InCubic, InElastic, InOutBack, InOutCirc, InOutCubic, InOutElastic,
@@ -26,8 +25,6 @@ namespace DG.Tweening
         internal float delay, duration, time;
         internal int loops = 1;
         internal LoopType loopType;
-        internal Ease ease;
-        internal AnimationCurve easeCurve;
         internal TweenCallback onStart, onComplete;
         internal bool started, killed;
 

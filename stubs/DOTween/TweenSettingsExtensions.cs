@@ -7,13 +7,11 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            t.ease = ease;
             return t;
         }
 
         public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
         {
-            t.easeCurve = animCurve;
             return t;
         }
 

@@ -25,7 +25,7 @@ namespace FirebaseCSharp
 		}
 
 		// host: the database file; the credential is not checked.
-		public static Firebase CreateNew(string host, string credential = "")
+		public static Firebase CreateNew(string host, string credential)
 		{
 			return new Firebase(Path.GetFullPath(host), new string[0]);
 		}

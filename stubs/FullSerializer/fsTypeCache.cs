@@ -6,15 +6,11 @@ namespace FullSerializer.Internal
 {
     public static class fsTypeCache
     {
-        public static readonly List<Assembly> Assemblies = new List<Assembly>();
+        public static readonly HashSet<Assembly> Assemblies = new HashSet<Assembly>();
 
         public static void UseTypeToLocateAndAddAssembly<T>()
         {
-            Assembly assembly = typeof(T).Assembly;
-            if (!Assemblies.Contains(assembly))
-            {
-                Assemblies.Add(assembly);
-            }
+            Assemblies.Add(typeof(T).Assembly);
         }
     }
 }

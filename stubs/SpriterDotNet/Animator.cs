@@ -30,7 +30,6 @@ namespace SpriterDotNet
 
         public float Progress
         {
-            get { return time / CurrentAnimation.Length; }
             set { time = value * CurrentAnimation.Length; }
         }
 

@@ -1,5 +1,4 @@
 // Stands in for SpriterDotNetUnity's SpriterDotNetBehaviour and UnitySpriterAnimator: the animator steps each Update while the behaviour is enabled.
-using System;
 using System.Collections.Generic;
 using SpriterDotNet;
 using UnityEngine;
@@ -18,7 +17,6 @@ namespace SpriterDotNetUnity
         // What the Spriter file would hold, set by whoever builds the scene; the first one plays at the start.
         public List<SpriterAnimation> Animations = new List<SpriterAnimation>();
 
-        [NonSerialized]
         private UnitySpriterAnimator animator;
 
         public UnitySpriterAnimator Animator

@@ -33,7 +33,6 @@ namespace UnityEngine
 			Time.deltaTime = 0;
 			Time.frameCount = 0;
 			Input.Reset();
-			Camera.fallback = null;
 			Resources.cache.Clear();
 			Application.persistentDataPath = persistentDataPath;
 			PlayerPrefs.Load();
@@ -519,16 +518,11 @@ namespace UnityEngine
 
 		internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
 		{
-			if (!(original is GameObject) && !(original is Component))
-			{
-				return (Object)MemberwiseCopy(original);
-			}
 			GameObject source = original is Component oc ? oc.gameObject : (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<(Component, Component)> pairs = new List<(Component, Component)>();
 			GameObject clone = CloneObject(source, map, pairs);
 			clone.name = source.name + "(Clone)";
-			clone.active = source.active;
 			foreach ((Component from, Component to) in pairs)
 			{
 				CopyFields(from, to, from.GetType(), map, 0);
@@ -607,7 +601,7 @@ namespace UnityEngine
 				return IsSerializable(type.GetGenericArguments()[0]);
 			}
 			return type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
-				|| typeof(Events.UnityEventBase).IsAssignableFrom(type) || type.IsDefined(typeof(SerializableAttribute), false);
+				|| typeof(Events.UnityEvent).IsAssignableFrom(type) || type.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		static object CopyValue(object value, Dictionary<object, object> map, int depth)
@@ -643,18 +637,13 @@ namespace UnityEngine
 				}
 				return copy;
 			}
-			if (depth >= 7 || !(value.GetType().IsDefined(typeof(SerializableAttribute), false) || value is Events.UnityEventBase))
+			if (depth >= 7 || !(value.GetType().IsDefined(typeof(SerializableAttribute), false) || value is Events.UnityEvent))
 			{
 				return value;
 			}
-			object inner = MemberwiseCopy(value);
+			object inner = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
 			CopyFields(value, inner, value.GetType(), map, depth + 1);
 			return inner;
-		}
-
-		static object MemberwiseCopy(object value)
-		{
-			return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
 		}
 
 		#endregion
@@ -681,8 +670,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine co = new Coroutine { owner = owner };
-			co.stack.Push(routine);
+			Coroutine co = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(co);
 			Step(co);
 			return co;
@@ -692,65 +680,36 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in coroutines.ToList())
 			{
-				if (co.done || co.lastFrame == Time.frameCount || !coroutines.Contains(co))
+				if (co.lastFrame == Time.frameCount || !coroutines.Contains(co))
 				{
 					continue;
 				}
-				object w = co.waitingFor;
-				bool ready = w == null ? Time.time >= co.resumeAt
-					: w is WWW www ? www.isDone
-					: w is Coroutine other ? other.done || !coroutines.Contains(other)
-					: w is AsyncOperation op ? op.isDone
-					: true;
-				if (ready)
+				if (co.waitingFor == null ? Time.time >= co.resumeAt : co.waitingFor.isDone)
 				{
 					Step(co);
 				}
 			}
-			coroutines.RemoveAll(co => co.done);
 		}
 
 		static void Step(Coroutine co)
 		{
 			co.lastFrame = Time.frameCount;
-			co.waitingFor = null;
-			co.resumeAt = 0;
-			while (co.stack.Count > 0)
+			bool moved = false;
+			try
 			{
-				IEnumerator top = co.stack.Peek();
-				bool moved;
-				try
-				{
-					moved = top.MoveNext();
-				}
-				catch (Exception e)
-				{
-					Debug.LogException(e);
-					break;
-				}
-				if (!moved)
-				{
-					co.stack.Pop();
-					continue;
-				}
-				object current = top.Current;
-				if (current is IEnumerator nested)
-				{
-					co.stack.Push(nested);
-					continue;
-				}
-				if (current is WaitForSeconds wait)
-				{
-					co.resumeAt = Time.time + wait.seconds;
-				}
-				else if (current != null)
-				{
-					co.waitingFor = current;
-				}
+				moved = co.routine.MoveNext();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
+			if (!moved)
+			{
+				coroutines.Remove(co);
 				return;
 			}
-			co.done = true;
-			coroutines.Remove(co);
+			co.waitingFor = co.routine.Current as WWW;
+			co.resumeAt = co.routine.Current is WaitForSeconds wait ? Time.time + wait.seconds : 0;
 		}
 
 		#endregion

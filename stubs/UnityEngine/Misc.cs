@@ -15,7 +15,6 @@ namespace UnityEngine
 
 	public class SpaceAttribute : PropertyAttribute
 	{
-		public SpaceAttribute() { }
 		public SpaceAttribute(float height) { }
 	}
 
@@ -46,9 +45,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		Color[] pixels;
-
-		public void SetPixels(Color[] colors) { pixels = colors; }
+		public void SetPixels(Color[] colors) { }
 
 		public void Apply(bool updateMipmaps) { }
 	}
@@ -59,42 +56,25 @@ namespace UnityEngine
 
 	public class AnimationCurve { }
 
-	public class Renderer : Component { }
-
-	public class SpriteRenderer : Renderer
+	public class SpriteRenderer : Component
 	{
 		public Color color = Color.white;
-		public Sprite sprite;
 	}
 
 	public class ParticleSystem : Component
 	{
-		internal MinMaxCurve rate;
-		internal bool playing;
+		public EmissionModule emission { get { return new EmissionModule(); } }
 
-		public EmissionModule emission { get { return new EmissionModule(this); } }
-
-		public void Play() { playing = true; }
+		public void Play() { }
 
 		public struct EmissionModule
 		{
-			readonly ParticleSystem system;
-
-			internal EmissionModule(ParticleSystem system) { this.system = system; }
-
-			public MinMaxCurve rate
-			{
-				get { return system.rate; }
-				set { system.rate = value; }
-			}
+			public MinMaxCurve rate { set { } }
 		}
 
 		public struct MinMaxCurve
 		{
-			public float constantMin;
-			public float constantMax;
-
-			public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
+			public MinMaxCurve(float min, float max) { }
 		}
 	}
 }

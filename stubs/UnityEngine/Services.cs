@@ -138,7 +138,7 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { store.strings[key] = value; Save(); }
 	}
 
-	// loads from 003_SYBEFEN/Resources: .txt/.json/.bytes as TextAsset, .wav as AudioClip
+	// loads from 003_SYBEFEN/Resources: .txt as TextAsset, .wav as AudioClip
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
@@ -170,14 +170,11 @@ namespace UnityEngine
 			}
 			string basePath = Path.Combine(GameFolder() ?? ".", "Resources", path);
 			Object loaded = null;
-			foreach (string ext in new[] { ".txt", ".json", ".bytes" })
+			if (File.Exists(basePath + ".txt"))
 			{
-				if (loaded == null && File.Exists(basePath + ext))
-				{
-					loaded = new TextAsset(File.ReadAllText(basePath + ext));
-				}
+				loaded = new TextAsset(File.ReadAllText(basePath + ".txt"));
 			}
-			if (loaded == null && File.Exists(basePath + ".wav"))
+			else if (File.Exists(basePath + ".wav"))
 			{
 				loaded = new AudioClip(Path.GetFileName(path), WavLength(basePath + ".wav"));
 			}
@@ -230,14 +227,11 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			return new AsyncOperation { isDone = true };
-		}
+		public static void UnloadUnusedAssets() { }
 	}
 
 	// a real HTTP GET; isDone turns true when the answer is in
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient();
 		readonly Task<string> request;
@@ -250,10 +244,6 @@ namespace UnityEngine
 		public bool isDone { get { return request.IsCompleted; } }
 
 		public string text { get { return request.IsCompletedSuccessfully ? request.Result : ""; } }
-
-		public string error { get { return request.IsFaulted ? request.Exception.InnerException.Message : null; } }
-
-		public void Dispose() { }
 	}
 
 	public struct RaycastHit2D
@@ -288,22 +278,6 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public virtual bool OverlapPoint(Vector2 point) { return false; }
-
-		protected Vector2 Local(Vector2 point)
-		{
-			return transform.InverseTransformPoint(point);
-		}
-	}
-
-	public class BoxCollider2D : Collider2D
-	{
-		public Vector2 size = Vector2.one;
-
-		public override bool OverlapPoint(Vector2 point)
-		{
-			Vector2 p = Local(point);
-			return Math.Abs(p.x) <= size.x / 2 && Math.Abs(p.y) <= size.y / 2;
-		}
 	}
 
 	public class CircleCollider2D : Collider2D
@@ -312,36 +286,22 @@ namespace UnityEngine
 
 		public override bool OverlapPoint(Vector2 point)
 		{
-			return Local(point).magnitude <= radius;
+			return ((Vector2)transform.InverseTransformPoint(point)).magnitude <= radius;
 		}
 	}
 
 	public class Camera : Behaviour
 	{
-		internal static Camera fallback;
-
 		public Color backgroundColor;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
-		// the first camera of the scene (tagged MainCamera first); one is made when the scene has none
+		// the first enabled camera tagged MainCamera
 		public static Camera main
 		{
 			get
 			{
-				List<Camera> cameras = Engine.objects.Where(go => !go.destroyed && go.activeInHierarchy)
-					.SelectMany(go => go.components.OfType<Camera>()).Where(c => c.enabled).ToList();
-				Camera found = cameras.FirstOrDefault(c => c.tag == "MainCamera") ?? cameras.FirstOrDefault();
-				if (found == null)
-				{
-					if (fallback == null)
-					{
-						GameObject go = new GameObject("Main Camera");
-						go.tag = "MainCamera";
-						fallback = go.AddComponent<Camera>();
-					}
-					found = fallback;
-				}
-				return found;
+				return Engine.objects.Where(go => !go.destroyed && go.activeInHierarchy)
+					.SelectMany(go => go.components.OfType<Camera>()).FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
 			}
 		}
 

@@ -8,15 +8,12 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 
-	public abstract class UnityEventBase
+	public class UnityEvent
 	{
-		internal List<UnityAction> listeners = new List<UnityAction>();
+		List<UnityAction> listeners = new List<UnityAction>();
 
 		public void RemoveAllListeners() { listeners.Clear(); }
-	}
 
-	public class UnityEvent : UnityEventBase
-	{
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 
 		public void Invoke()
@@ -46,33 +43,26 @@ namespace UnityEngine.SceneManagement
 		internal static int current = -1;
 
 		// the scene the host registered under that index is loaded at the start of the next frame
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
+		public static void LoadSceneAsync(int sceneBuildIndex)
 		{
 			Engine.pendingScene = sceneBuildIndex;
-			return new AsyncOperation();
 		}
 	}
 }
 
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler { }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+	public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 
-	public class PointerEventData
-	{
-		public Vector2 position;
-	}
-
-	public class UIBehaviour : MonoBehaviour { }
+	public class PointerEventData { }
 }
 
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]
-	public class Graphic : UIBehaviour
+	public class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
 
@@ -106,20 +96,14 @@ namespace UnityEngine.UI
 	}
 
 	[RequireComponent(typeof(RectTransform))]
-	public class Selectable : UIBehaviour
+	public class Button : MonoBehaviour
 	{
 		public bool interactable = true;
+		public UnityEvent onClick = new UnityEvent();
 
 		public virtual void OnPointerDown(PointerEventData eventData) { }
 
 		public virtual void OnPointerEnter(PointerEventData eventData) { }
-	}
-
-	public class Button : Selectable
-	{
-		public class ButtonClickedEvent : UnityEvent { }
-
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
 		// a press: onClick runs when the button is active and interactable
 		public virtual void OnPointerClick(PointerEventData eventData)
@@ -134,7 +118,7 @@ namespace UnityEngine.UI
 	// horizontalNormalizedPosition follows the content's localPosition: 0 with the content's left edge at the
 	// view's left edge, 1 with its right edge at the view's right edge
 	[RequireComponent(typeof(RectTransform))]
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : MonoBehaviour
 	{
 		public RectTransform content;
 		public bool horizontal = true;
@@ -171,9 +155,9 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class GraphicRaycaster : UIBehaviour { }
+	public class GraphicRaycaster : MonoBehaviour { }
 
-	public class LayoutElement : UIBehaviour
+	public class LayoutElement : MonoBehaviour
 	{
 		public float minWidth;
 		public float minHeight;

@@ -17,7 +17,7 @@ public static class Vungle
 
     private static bool initialized;
 
-    public static void init(string androidAppId, string iosAppId, string winAppId = "")
+    public static void init(string androidAppId, string iosAppId, string winAppId)
     {
         initialized = true;
     }

@@ -5,7 +5,6 @@
  */
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace SYBEFEN.Ads
 {
@@ -28,13 +27,8 @@ namespace SYBEFEN.Ads
         {
         }
 
-        /// <summary>
-        /// Every format the settings tick is cached at once.
-        /// </summary>
         public override void OnInitialize()
         {
-            foreach (var adFormat in Settings.GetAvailableAdFormats())
-                OnCache(adFormat);
         }
 
         public override void OnResetStates()

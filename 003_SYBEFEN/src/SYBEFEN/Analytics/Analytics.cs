@@ -6,9 +6,7 @@ namespace SYBEFEN.Analytics {
 	public static class Analytics {
 		private static readonly IAnalyticsService service = new GameAnalyticsService();
 
-		public static void PostCustomEvent(string eventId) => Post(new CustomEvent(eventId));
-
-		public static void Post(CustomEvent evnt) => service.Post(evnt);
+		public static void PostCustomEvent(string eventId) => service.Post(new CustomEvent(eventId));
 
 		public static void Post(ProgressionEvent evnt) => service.Post(evnt);
 
