@@ -119,7 +119,7 @@ public class SocialTests : IDisposable
     }
 
     [Fact]
-    public void EmptyAccessToken_FailsTheLogin()
+    public void EmptyAccessToken_FailsTheLogin_AndLeavesTheGameLoggedOut()
     {
         WriteAccount("");
         StartGame();
@@ -128,6 +128,7 @@ public class SocialTests : IDisposable
 
         Assert.False(Connect());
 
+        Assert.False(ValranorSocialManager.SocialManager.IsLoggedIn());
         Assert.Equal(0, connected);
         Assert.Empty(ValranorSocialManager.Instance.CachedFriends);
         Assert.Throws<InvalidOperationException>(() => ValranorDatabase.Instance.SaveScore("1001", Level, 1));

@@ -22,7 +22,7 @@ public class ValranorSocialManager : MonoBehaviour
 	[SerializeField]
 	private Sprite defaultProfileImage;
 
-	private static BaseSocialProvider provider;
+	private static FacebookSocialProvider provider;
 
 	void Awake()
 	{
@@ -46,6 +46,7 @@ public class ValranorSocialManager : MonoBehaviour
 				if (!loggedIn)
 				{
 					Debug.LogError("The game server refused the Facebook access token");
+					provider.LogOut();
 					onConnected(false);
 					return;
 				}

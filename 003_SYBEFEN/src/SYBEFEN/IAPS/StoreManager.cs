@@ -1,6 +1,6 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace SYBEFEN.IAPS
 {
@@ -145,17 +145,17 @@ namespace SYBEFEN.IAPS
 		}
 
 		/// <summary>
-		/// Runs action once, at the end of the next frame the engine runs.
+		/// Runs action once, on the next frame.
 		/// </summary>
 		private static void OnNextFrame(Action action)
 		{
-			Action<float> handler = null;
-			handler = deltaTime =>
-			{
-				Host.Frame -= handler;
-				action();
-			};
-			Host.Frame += handler;
+			CoroutineRunner.StartCoroutine(RunNextFrame(action));
+		}
+
+		private static IEnumerator RunNextFrame(Action action)
+		{
+			yield return null;
+			action();
 		}
 	}
 }

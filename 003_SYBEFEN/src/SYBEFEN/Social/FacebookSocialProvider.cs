@@ -37,6 +37,12 @@ namespace SYBEFEN.Social
 			return userProfile != null;
 		}
 
+		public void LogOut ()
+		{
+			userProfile = null;
+			accessToken = null;
+		}
+
 		public override void Share (string link, Action<ShareActionResult> onShareCallback)
 		{
 			onShareCallback (new ShareActionResult (SocialActionResultStatus.Failed));
