@@ -193,7 +193,7 @@ public static class MainScene
 		gift.gameObject.AddComponent<Button>().onClick.AddListener(gift.GiftButtonClicked);
 		gift.giftRectTransform = (RectTransform)gift.transform;
 		GameObject menu = Ui("MenuHud", ui);
-		menu.AddComponent<UIItemStates>().states = new[] { State.InMenu, State.Tutorial };
+		menu.AddComponent<UIItemStates>().states = new[] { State.InMenu };
 		Jumper("JumpNext", menu.transform, 1);
 		Jumper("JumpBack", menu.transform, -1);
 		LevelInfo(ui);

@@ -82,6 +82,7 @@ public class JobsATests : IDisposable
 			Program.Swipe(-1);
 			Host.Run(2);
 			Assert.IsType<TutorialScreen1>(Current());
+			Assert.False(Active("JumpNext"));
 			PlayTutorial(150);
 			Host.Run(2);
 		});
