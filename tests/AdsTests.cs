@@ -48,46 +48,21 @@ public class AdsTests
         return Host.Objects.Any(go => go.activeInHierarchy && go.GetComponent<UnityEditorAdPopup>() != null);
     }
 
-    // job 9: the ad shows as the editor popup; watched to the end it calls back complete; cached again after hide
+    // job 19: cached on initialisation, the editor ad shows; a second show finds nothing cached and calls back
+    // DidFailToShow; the first ends as watched, and after its hide the format is cached again
     [Fact]
-    public void VideoWatchedToTheEndCallsBackCompleteAndIsCachedAgain()
+    public void ShowCallsBackTheResponse_OrDidFailToShowWithNothingCached_AndCachesAgainAfterHide()
     {
         var adManager = Scene();
-        adManager.Show<VideoAdFormat>(answers.Add);
-        Assert.True(PopupOpen());
-        Assert.False(adManager.IsCached<VideoAdFormat>());
-
-        Press("WatchToEndButton");
-        Assert.True(answers.Single().DidComplete);
-        Assert.Equal(new[] { Type.DidShow, Type.DidCache, Type.DidHide, Type.DidFinish }, events.Select(e => e.Type));
-        Assert.All(events, e => Assert.IsType<UnityEditorAdProvider>(e.AdProvider));
-        Assert.False(PopupOpen());
         Assert.True(adManager.IsCached<VideoAdFormat>());
-    }
-
-    [Fact]
-    public void VideoClickedThenClosedEarlyCallsBackNotComplete()
-    {
-        Scene().Show<VideoAdFormat>(answers.Add);
-        Press("ClickButton");
-        Assert.True(PopupOpen());
-        Press("CloseButton");
-        Assert.False(answers.Single().DidComplete);
-        Assert.True(events.Single(e => e.Type == Type.DidClick).DidClick);
-        Assert.False(PopupOpen());
-    }
-
-    // the shown ad used up the cached one: a second show calls back DidFailToShow; the first still ends as watched
-    [Fact]
-    public void ShowWithNothingCachedCallsBackDidFailToShow()
-    {
-        var adManager = Scene();
         adManager.Show<VideoAdFormat>(answers.Add);
+        Assert.True(PopupOpen());
         adManager.Show<VideoAdFormat>(answers.Add);
         Assert.Equal(Type.DidFailToShow, answers.Single().Type);
 
         Press("WatchToEndButton");
         Assert.Equal(new[] { false, true }, answers.Select(a => a.DidComplete));
+        Assert.True(adManager.IsCached<VideoAdFormat>());
     }
 
     [Fact]

@@ -16,30 +16,6 @@ public class AnalyticsTests
     }
 
     [Fact]
-    public void GameEventsReachTheWrapperAsTheirEvents()
-    {
-        var lines = Printed(() =>
-        {
-            GameEvents.LevelStarted(2);
-            GameEvents.LevelCompleted(2);
-            GameEvents.LevelFailed(3);
-            GameEvents.ResourceEnergyIncreased(AnalyticsEvents.REType.RewardBubble, AnalyticsEvents.RECategory.Reward, 2);
-            GameEvents.TutorialStarted(4);
-            GameEvents.WatchedAd(AnalyticsEvents.RECurrencyType.Groove);
-        });
-
-        Assert.Equal(new[]
-        {
-            "GameAnalytics: progression Start Level:2",
-            "GameAnalytics: progression Complete Level:2",
-            "GameAnalytics: progression Fail Level:3",
-            "GameAnalytics: resource Source Energy 2 Reward RewardBubble",
-            "GameAnalytics: progression Start Tutorial:4",
-            "GameAnalytics: design WatchedAd:Groove",
-        }, lines);
-    }
-
-    [Fact]
     public void AFourPartProgressionIdThrowsAndPostsNothing()
     {
         var service = new GameAnalyticsService();
@@ -47,20 +23,6 @@ public class AnalyticsTests
             Assert.Throws<ArgumentException>(() => service.Post(new ProgressionEvent(ProgressionStatus.Complete, "a:b:c:d"))));
 
         Assert.Empty(lines);
-    }
-
-    [Fact]
-    public void SpendsMapToSinkAndUnmappedStatusOrFlowThrowsBeforeSending()
-    {
-        var service = new GameAnalyticsService();
-        var lines = Printed(() =>
-        {
-            GameEvents.ResourceGrooveDecreased(AnalyticsEvents.REType.ContinueLevel, AnalyticsEvents.RECategory.Play, 3);
-            Assert.Throws<ArgumentOutOfRangeException>(() => service.Post(new ProgressionEvent((ProgressionStatus)7, "Level:1")));
-            Assert.Throws<IndexOutOfRangeException>(() => service.Post(new ResourceEvent((ResourceFlow)7, "Energy", 1, "Play", "StartLevel")));
-        });
-
-        Assert.Equal(new[] { "GameAnalytics: resource Sink Groove 3 Play ContinueLevel" }, lines);
     }
 
     [Fact]

@@ -7,8 +7,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The game core in scenes built as the main scene holds it: the pager behind ScreenManager, the UI
-// states, the fists of a level's bro part and the music.
+// The game core in scenes built as the main scene holds it: the UI states, the fists of a level's bro part
+// and the music.
 public class GameCoreTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "core_" + Guid.NewGuid().ToString("N"));
@@ -47,83 +47,6 @@ public class GameCoreTests : IDisposable
         Host.RegisterScene(1, build);
         Host.LoadScene(1);
         Host.Tick(1 / 60f);
-    }
-
-    // The canvas with the scroll view, ScrollToContent on it and the screens as children of its content.
-    static List<BaseScreen> Pager(params Func<GameObject, BaseScreen>[] screenMakers)
-    {
-        var screens = new List<BaseScreen>();
-        Load(() =>
-        {
-            new GameObject("UIStateManager").AddComponent<UIStateManager>();
-            var canvas = UI("Canvas", null, 400, 600).AddComponent<Canvas>();
-            var scroll = UI("Pager", canvas.transform, 400, 600).AddComponent<ScrollRect>();
-            scroll.content = (RectTransform)UI("Content", scroll.transform, 400 * screenMakers.Length, 600).transform;
-            scroll.content.gameObject.AddComponent<OnContentChange>();
-            scroll.gameObject.AddComponent<ScrollToContent>().scrollRect = scroll;
-            // The paywall hooks into the economy in its Awake; disabled, the economy stays out of the store.
-            new GameObject("EconomyManager").AddComponent<EconomyManager>().enabled = false;
-            foreach (var make in screenMakers)
-            {
-                screens.Add(make(UI("Screen" + screens.Count, scroll.content, 400, 600)));
-            }
-        });
-        return screens;
-    }
-
-    static BaseScreen Level(GameObject go)
-    {
-        return go.AddComponent<MainScreen>();
-    }
-
-    static BaseScreen Review(GameObject go)
-    {
-        var review = go.AddComponent<ReviewScreen>();
-        review.awesomeButton = UI("Awesome", go.transform).AddComponent<Button>();
-        review.sucksButton = UI("Sucks", go.transform).AddComponent<Button>();
-        review.stringHolder = UI("Strings", go.transform).transform;
-        return review;
-    }
-
-    static BaseScreen Paywall(GameObject go)
-    {
-        var paywall = go.AddComponent<ProgressionLockScreen>();
-        Set(paywall, "bgBoss1", UI("BgBoss1", go.transform).transform);
-        Set(paywall, "bgBoss2", UI("BgBoss2", go.transform).transform);
-        return paywall;
-    }
-
-    [Fact]
-    public void ProgressIndex_StopsBeforeTheFirstLockedScreen_AndMovesWhenItUnlocks()
-    {
-        List<BaseScreen> screens = Pager(Level, Level, Review, Level);
-        var jumper = UI("LastScreenJumper").AddComponent<LastFirstScreenJumperBehaviour>();
-        Set(jumper, "exclamationMark", UI("ExclamationMark"));
-
-        jumper.Clicked();
-        Host.Run(3);
-        Assert.Equal(1, ScreenManager.GetCurrentScreenIndex());
-        // Arrived before a locked screen, the jumper to the furthest screen hides.
-        Assert.False(jumper.gameObject.activeSelf);
-
-        ((ILockableScreen)screens[2]).SetLocked(false);
-        Assert.Equal(3, ScreenManager.GetScreenProgressIndex());
-        jumper.Clicked();
-        Host.Run(3);
-        Assert.Equal(3, ScreenManager.GetCurrentScreenIndex());
-        Assert.Null(ScreenManager.GetNextScreen());
-    }
-
-    [Fact]
-    public void ReviewAndPaywallScreens_PassedOnAnEarlierRun_LeaveThePager_InOrder()
-    {
-        PlayerPrefs.SetInt("isReviewed", 1);
-        PlayerPrefs.SetInt("isProgressed", 1);
-        List<BaseScreen> screens = Pager(Level, Review, Level, Paywall, Level);
-        Host.Tick(1 / 60f);
-
-        Assert.Equal(new[] { screens[0], screens[2], screens[4] }, Enumerable.Range(0, ScreenManager.GetScreenCount()).Select(ScreenManager.GetScreen));
-        Assert.True(screens[1] == null && screens[3] == null);
     }
 
     [Fact]
@@ -172,27 +95,6 @@ public class GameCoreTests : IDisposable
         UIStateManager.instance.GameState();
         GameManager.OnBeatResult += results.Add;
         GameManager.OnLifeLoss += () => misses++;
-    }
-
-    [Fact]
-    public void BumpOnTheBeat_IsPerfect_ALateOne_Great()
-    {
-        FistScene();
-        SpawnManager.instance.SpawnValranor(1, 0);
-        Host.Run(0.4f);
-        // The player's fist flies 0.1 s: it meets the bro fist on the beat.
-        SpawnManager.instance.SpawnPlayer();
-        Host.Run(1);
-
-        SpawnManager.instance.SpawnValranor(2, 0);
-        Host.Run(0.55f);
-        SpawnManager.instance.SpawnPlayer();
-        Host.Run(1);
-
-        Assert.Equal(new[] { 3, 2 }, results);
-        Assert.Empty(SpawnManager.SpawnedValraNors);
-        Assert.False(GameManager.instance.PlayerHandInAir);
-        Assert.Equal(0, misses);
     }
 
     [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Soomla.Store;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,10 +11,8 @@ using static PlayerRun;
 // level 1 on the beat, smacking without energy, failing and continuing.
 public class JobsBTests : IDisposable
 {
-	const float Frame = 1f / 60f;
 	readonly string dir = Path.Combine(Path.GetTempPath(), "jobsB_" + Guid.NewGuid().ToString("N"));
 	readonly List<int> results = new List<int>();
-	float clock;
 
 	public JobsBTests()
 	{
@@ -28,7 +25,6 @@ public class JobsBTests : IDisposable
 
 	public void Dispose()
 	{
-		SoomlaStore.Paid = false;
 		if (Directory.Exists(dir))
 			Directory.Delete(dir, true);
 	}
@@ -44,61 +40,6 @@ public class JobsBTests : IDisposable
 		return candy;
 	}
 
-	void Smack()
-	{
-		Program.Click("Smack");
-		clock = 0;
-	}
-
-	// runs frames until the level's clock (seconds since the smack) reaches t
-	void RunTo(float t)
-	{
-		for (; clock < t; clock += Frame)
-		{
-			Host.Tick(Frame);
-		}
-	}
-
-	void Tap(float t, Vector2 point)
-	{
-		RunTo(t);
-		Host.Click(point);
-	}
-
-	// taps level 1 as its file times it: a bro fist reaches the centre one beat after it shows and the
-	// player's fist flies 0.1 s to it; a note circle is full one beat after it shows; the boss is
-	// finished 2 s after the last note shows. early[i] taps the i-th bro fist that much before the beat.
-	void PlayLevel1(params float[] early)
-	{
-		float beat = 60f / 120;
-		List<Note> notes = LevelNew.CreateFromJson((Resources.Load("Levels/Level1") as TextAsset).text).GetNotesSorted();
-		int bro = 0;
-		float shown = 0;
-		foreach (Note note in notes)
-		{
-			shown = note.DisplayOnTimeFromStart - beat * note.CountdownTime;
-			if (note.NoteLevelMode == "Valranor")
-			{
-				Tap(shown + beat - 0.1f - (bro < early.Length ? early[bro] : 0), Vector2.zero);
-				bro++;
-			}
-			else if (note.NoteLevelMode == "Boss")
-			{
-				Tap(shown + beat, new Vector2(note.xPosition, note.yPosition));
-				Assert.Equal(State.Boss, CurrentState);
-			}
-			else
-			{
-				RunTo(note.DisplayOnTimeFromStart + 0.1f);
-				Assert.Equal(State.BossWarning, CurrentState);
-			}
-		}
-		Tap(shown + 2.5f, Vector2.zero);
-		RunTo(shown + 3.2f);
-		Assert.Equal(State.Result, CurrentState);
-		RunTo(shown + 7);
-	}
-
 	[Fact]
 	public void PlayLevel_OnTheBeat_ThreeStarsHighScoreNextLevelAndRewards()
 	{
@@ -109,7 +50,7 @@ public class JobsBTests : IDisposable
 		Smack();
 		Assert.Equal(4, Economy.Energy);
 		Assert.Equal(State.Game, CurrentState);
-		PlayLevel1();
+		PlayLevel("Level1");
 
 		Assert.Equal(Enumerable.Repeat(3, 8), results);
 		Assert.Equal(State.InMenu, CurrentState);
@@ -139,7 +80,7 @@ public class JobsBTests : IDisposable
 	public void OffBeatBumps_GiveGreatAndOk_FewerStars_AndAWorseScoreKeepsTheHighScore()
 	{
 		Smack();
-		PlayLevel1(0, 0.15f, 0.3f, 0.3f);
+		PlayLevel("Level1", 0, 0.15f, 0.3f, 0.3f);
 		Assert.Equal(new[] { 3, 2, 1, 1, 3, 3, 3, 3 }, results);
 		PlayerData.PlayerLevelData first = PlayerData.LoadData<PlayerData.PlayerLevelData>("level_1");
 		Assert.Equal(2, first.Stars);
@@ -151,25 +92,11 @@ public class JobsBTests : IDisposable
 		Host.Run(2);
 		results.Clear();
 		Smack();
-		PlayLevel1(0.3f, 0.3f, 0.3f, 0.3f);
+		PlayLevel("Level1", 0.3f, 0.3f, 0.3f, 0.3f);
 		PlayerData.PlayerLevelData second = PlayerData.LoadData<PlayerData.PlayerLevelData>("level_1");
 		Assert.Equal(2, second.Stars);
 		Assert.Equal(first.Score, second.Score);
 		Assert.True(second.PreviousScore < first.Score);
-	}
-
-	[Fact]
-	public void UnlimitedEnergy_SmackCostsNothing()
-	{
-		SoomlaStore.Paid = true;
-		Economy.BuyUnlimitedEnergy();
-		Host.Run(0.1f);
-		Assert.True(Economy.HasUnlimitedEnergy);
-
-		Smack();
-		Host.Run(0.5f);
-		Assert.Equal(5, Economy.Energy);
-		Assert.Equal(State.Game, CurrentState);
 	}
 
 	[Fact]

@@ -187,20 +187,28 @@ public class JobsCTests : IDisposable
 		Assert.Equal(2, EconomyManager.Instance.Energy);
 	}
 
-	[Fact]
-	public void Review_IntroPaysItsGift_AwesomeRatesAndMovesOn_AndLaterRunsSkipIt()
+	// the review screen as the game unlocks it: level 2 played again to its end (GameManager.LevelComplete),
+	// its rewards collected; the screen's intro then pays its gift
+	void AtReview()
 	{
 		Finished(1, 2);
 		Play();
-		// finishing level 2 unlocks the screen after it, as GameManager.LevelComplete does
-		Find<ReviewScreen>().SetLocked(false);
+		Click("JumpNext", 2);
+		Smack();
+		PlayLevel("Level2");
+		CollectAll();
+		int energy = EconomyManager.Instance.Energy, groove = EconomyManager.Instance.Groove;
 		Click("JumpNext", 7);
 		Assert.IsType<ReviewScreen>(ScreenManager.GetCurrentScreen());
 		Assert.Equal(3, Rewards());
 		CollectAll();
-		Assert.Equal(7, EconomyManager.Instance.Energy);
-		Assert.Equal(7, EconomyManager.Instance.Groove);
+		Assert.Equal((energy + 2, groove + 2), (EconomyManager.Instance.Energy, EconomyManager.Instance.Groove));
+	}
 
+	[Fact]
+	public void Review_IntroPaysItsGift_AwesomeRatesAndMovesOn_AndLaterRunsSkipIt()
+	{
+		AtReview();
 		Click("Awesome", 2);
 		Assert.Contains("rating page", lines.ToString());
 		Assert.Equal(3, Rewards());
@@ -214,12 +222,7 @@ public class JobsCTests : IDisposable
 	[Fact]
 	public void Review_SucksRatesWithoutRewardsOrRatingPage_AndStillUnlocksTheNextLevel()
 	{
-		Finished(1, 2);
-		Play();
-		Find<ReviewScreen>().SetLocked(false);
-		Click("JumpNext", 7);
-		CollectAll();
-
+		AtReview();
 		Click("Sucks", 2);
 		Assert.DoesNotContain("rating page", lines.ToString());
 		Assert.Equal(0, Rewards());

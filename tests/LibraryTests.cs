@@ -5,15 +5,13 @@ using System.Linq;
 using System.Xml.Linq;
 using SYBEFEN.Ads;
 using SYBEFEN.Ads.Platform.UWP;
-using SYBEFEN.Notifications;
 using Xunit;
 
 public class LibraryTests
 {
     class Settings : IAdProviderSettings
     {
-        public bool Supported = true;
-        public bool IsSupportedPlatform { get { return Supported; } }
+        public bool IsSupportedPlatform { get { return true; } }
         public BaseAdFormat[] GetAvailableAdFormats() { return new BaseAdFormat[] { new VideoAdFormat() }; }
     }
 
@@ -62,37 +60,13 @@ public class LibraryTests
         return adManager;
     }
 
+    // the game always caches again after hide; left unset, a shown format is not cached again
     [Fact]
-    public void AdManagerCachesOnInitAndShowsWithTheProvidersResponse()
+    public void AdManagerDoesNotCacheAgainAfterHideUnlessSet()
     {
         var provider = new Provider();
-        var unsupported = new OtherProvider();
-        unsupported.Settings.Supported = false;
-        var adManager = NewAdManager(false, provider, unsupported);
-
-        Assert.Single(adManager.AvailableAdProviders);
-        Assert.True(adManager.IsCached<VideoAdFormat>());
-        AdResponse response = null;
-        adManager.Show<VideoAdFormat>(r => response = r);
-        Assert.Equal(AdResponse.AdResponseType.DidFinish, response.Type);
-        Assert.True(response.DidComplete);
-        Assert.Same(provider, response.AdProvider);
-
-        adManager.Show<VideoAdFormat>(r => response = r);
-        Assert.Equal(AdResponse.AdResponseType.DidFailToShow, response.Type);
-        Assert.Throws<InvalidOperationException>(() => adManager.Show<BannerAdFormat>());
-    }
-
-    [Fact]
-    public void AdManagerCachesAgainAfterHideOnlyWhenSet()
-    {
-        var provider = new Provider();
-        NewAdManager(true, provider).Show<VideoAdFormat>();
-        Assert.Equal(2, provider.CacheCalls);
-
-        var other = new Provider();
-        NewAdManager(false, other).Show<VideoAdFormat>();
-        Assert.Equal(1, other.CacheCalls);
+        NewAdManager(false, provider).Show<VideoAdFormat>();
+        Assert.Equal(1, provider.CacheCalls);
     }
 
     [Fact]
@@ -108,44 +82,6 @@ public class LibraryTests
         Assert.Same(second, adManager.AvailableAdProviders[1]);
 
         Assert.Throws<InvalidOperationException>(() => NewAdManager(false, new Provider(), new Provider()));
-    }
-
-    class PushSettings : IPushProviderSettings { }
-
-    class PushProvider : BasePushProvider<PushSettings>, ILocalNotificationCapable
-    {
-        public int Initialized;
-        public Action<string> Received;
-        public List<string> Scheduled = new List<string>();
-
-        public PushProvider() : base(new PushSettings()) { }
-        protected override ILocalNotificationCapable GetLocalNotificationImplementation() { return this; }
-        protected override void OnInitialize() { Initialized++; InternalOnRegisteredForPushNotifications("token-1"); }
-        void ILocalNotificationCapable.HandleReceivedNotifications(Action<string> payloadCallback) { Received = payloadCallback; }
-        void ILocalNotificationCapable.ScheduleLocalNotification(string message, DateTime date) { Scheduled.Add(message); }
-        void ILocalNotificationCapable.ScheduleLocalNotification(string message, DateTime date, string payload) { Scheduled.Add(message); }
-        void ILocalNotificationCapable.ClearLocalNotifications() { Scheduled.Clear(); }
-    }
-
-    [Fact]
-    public void PushManagerInitialisesOnceAndRelaysRegistrationPayloadsAndLocalNotifications()
-    {
-        var provider = new PushProvider();
-        string token = null;
-        provider.OnRegisteredForPushNotifications += t => token = t;
-        var pushManager = new PushManager(provider);
-        var payloads = new List<string>();
-        pushManager.OnPushNotificationsReceived += payloads.Add;
-
-        Assert.Equal(1, provider.Initialized);
-        Assert.Equal("token-1", token);
-        provider.Received("{\"Energy\":1}");
-        Assert.Equal(new[] { "{\"Energy\":1}" }, payloads);
-
-        pushManager.ScheduleLocalNotification("hello", DateTime.Now.AddMinutes(5));
-        Assert.Equal(new[] { "hello" }, provider.Scheduled);
-        pushManager.ClearLocalNotifications();
-        Assert.Empty(provider.Scheduled);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -82,6 +83,64 @@ static class PlayerRun
     public static int Rewards()
     {
         return Host.Objects.Count(go => go.activeInHierarchy && go.GetComponent<RewardBehaviour>() != null);
+    }
+
+    // seconds since the last smack, on the level's clock
+    static float clock;
+
+    public static void Smack()
+    {
+        Program.Click("Smack");
+        clock = 0;
+    }
+
+    // runs frames until the level's clock reaches t
+    public static void RunTo(float t)
+    {
+        for (; clock < t; clock += 1f / 60f)
+        {
+            Host.Tick(1f / 60f);
+        }
+    }
+
+    static void Tap(float t, Vector2 point)
+    {
+        RunTo(t);
+        Host.Click(point);
+    }
+
+    // taps the level as its file times it: a bro fist reaches the centre one beat after it shows and the
+    // player's fist flies 0.1 s to it; a note circle is full one beat after it shows; the boss is
+    // finished 2 s after the last note shows. early[i] taps the i-th bro fist that much before the beat.
+    public static void PlayLevel(string level, params float[] early)
+    {
+        float beat = 60f / 120;
+        List<Note> notes = LevelNew.CreateFromJson((Resources.Load("Levels/" + level) as TextAsset).text).GetNotesSorted();
+        int bro = 0;
+        float shown = 0;
+        foreach (Note note in notes)
+        {
+            shown = note.DisplayOnTimeFromStart - beat * note.CountdownTime;
+            if (note.NoteLevelMode == "Valranor")
+            {
+                Tap(shown + beat - 0.1f - (bro < early.Length ? early[bro] : 0), Vector2.zero);
+                bro++;
+            }
+            else if (note.NoteLevelMode == "Boss")
+            {
+                Tap(shown + beat, new Vector2(note.xPosition, note.yPosition));
+                Assert.Equal(State.Boss, UIStateManager.instance.CurrentState);
+            }
+            else
+            {
+                RunTo(note.DisplayOnTimeFromStart + 0.1f);
+                Assert.Equal(State.BossWarning, UIStateManager.instance.CurrentState);
+            }
+        }
+        Tap(shown + 2.5f, Vector2.zero);
+        RunTo(shown + 3.2f);
+        Assert.Equal(State.Result, UIStateManager.instance.CurrentState);
+        RunTo(shown + 7);
     }
 
     // frames until done, in real time too where the game waits for the loopback game server

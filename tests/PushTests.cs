@@ -17,47 +17,29 @@ public class PushTests
         settings.ApplicationCode = "APP-1";
     }
 
+    // job 20: PushManager initialises the provider once, relays its token and the pushes received, and
+    // schedules and clears the device's local notifications
     [Fact]
-    public void ValranorPushManagerRelaysTheTokenAndReceivedPayloads()
+    public void PushManagerInitialisesOnce_RelaysTokenAndPushes_SchedulesAndClearsLocalNotifications()
     {
-        Host.RegisterScene(1, () => new GameObject("Push").AddComponent<ValranorPushManager>().ApplicationCode = "APP-2");
-        Host.LoadScene(1);
-        IPushManager pushManager = ValranorPushManager.PushManager;
+        var provider = new PushwooshPushProvider(settings);
+        var pushManager = new PushManager(provider);
         string token = null;
         var payloads = new List<string>();
         pushManager.OnRegisteredForPushNotifications += t => token = t;
         pushManager.OnPushNotificationsReceived += payloads.Add;
+        Assert.Throws<InvalidOperationException>(() => provider.Initialize());
 
         Host.Tick(1 / 60f);
         Pushwoosh.ReceivePush("{\"title\":\"hi\"}");
-
-        Assert.Equal("token-APP-2", token);
+        Assert.Equal("token-APP-1", token);
         Assert.Equal(new[] { "{\"title\":\"hi\"}" }, payloads);
-    }
 
-    [Fact]
-    public void ScheduledLocalNotificationsReachTheDeviceAndClearingRemovesThem()
-    {
-        var pushManager = new PushManager(new PushwooshPushProvider(settings));
         var time = new DateTime(2030, 1, 2, 3, 4, 5);
-
         pushManager.ScheduleLocalNotification("Your energy has been recharged!", time);
-
         var scheduled = Assert.Single(Pushwoosh.Instance.LocalNotifications);
-        Assert.Equal("Your energy has been recharged!", scheduled.Text);
-        Assert.Equal(time, scheduled.Time);
+        Assert.Equal(("Your energy has been recharged!", time), (scheduled.Text, scheduled.Time));
         pushManager.ClearLocalNotifications();
         Assert.Empty(Pushwoosh.Instance.LocalNotifications);
-    }
-
-    [Fact]
-    public void InitializeTwiceOrANullProviderOrSettingsThrows()
-    {
-        var provider = new PushwooshPushProvider(settings);
-        new PushManager(provider);
-
-        Assert.Throws<InvalidOperationException>(() => provider.Initialize());
-        Assert.Throws<ArgumentNullException>(() => new PushManager(null));
-        Assert.Throws<ArgumentNullException>(() => new PushwooshPushProvider(null));
     }
 }

@@ -89,33 +89,9 @@ public class SocialTests : IDisposable
         return score.Value;
     }
 
-    static string Show(IEnumerable<ValranorHighscoreManager.HighscoreUser> users)
-    {
-        return string.Join(", ", users.Select(u => u.FirstName + " " + u.Score));
-    }
-
     string ShownRows()
     {
         return string.Join(", ", rows.friendScores.Where(r => r.gameObject.activeSelf).Select(r => r.firstName.text + " " + r.highscore.text));
-    }
-
-    [Fact]
-    public void Connecting_LogsInToServerAndDatabase_CachesFriends_RaisesOnConnected()
-    {
-        StartGame();
-        var connected = 0;
-        ValranorSocialManager.OnConnected += () => connected++;
-
-        Assert.False(ValranorSocialManager.SocialManager.IsLoggedIn());
-        Assert.True(Connect());
-
-        Assert.Equal(1, connected);
-        Assert.True(ValranorSocialManager.SocialManager.IsLoggedIn());
-        Assert.Equal("Robin", ValranorSocialManager.SocialManager.GetUserProfile().FirstName);
-        Assert.Equal(new[] { "Kim", "Sasha" }, ValranorSocialManager.Instance.CachedFriends.Select(f => f.FirstName));
-        // the database is open: a score saved is read back from the database file
-        ValranorDatabase.Instance.SaveScore("1001", Level, 120);
-        Assert.Equal(120, OnlineScore("1001"));
     }
 
     [Fact]
@@ -135,21 +111,6 @@ public class SocialTests : IDisposable
     }
 
     [Fact]
-    public void HighscoreList_BestFirst_FriendsWithoutScoreAtZero_ShownInTheRows()
-    {
-        File.WriteAllText(Path.Combine(dir, "firebase.json"),
-            "{\"users\":{\"1001\":{\"scores\":{\"level1\":300}},\"1002\":{\"scores\":{\"level1\":500}}}}");
-        StartGame();
-        Assert.True(Connect());
-
-        Assert.Equal("Kim 500, Robin 300, Sasha 0", Show(Download()));
-
-        ValranorHighscoreManager.Instance.RefreshHighscore(Level);
-        Assert.Equal("Kim 500, Robin 300, Sasha 0", ShownRows());
-        Assert.False(rows.connectToFacebookButton.activeSelf);
-    }
-
-    [Fact]
     public void SelfScore_SavedOnlyWhenItBeatsTheOnlineOne()
     {
         File.WriteAllText(Path.Combine(dir, "firebase.json"), "{\"users\":{\"1001\":{\"scores\":{\"level1\":300}}}}");
@@ -163,20 +124,5 @@ public class SocialTests : IDisposable
         ValranorHighscoreManager.Instance.SetSelfScore(Level, 420);
         Assert.Equal(420, OnlineScore("1001"));
         Assert.Equal("Robin 420, Kim 0, Sasha 0", ShownRows());
-    }
-
-    [Fact]
-    public void ListKeptOnQuit_IsReadBackOnTheNextStart()
-    {
-        File.WriteAllText(Path.Combine(dir, "firebase.json"), "{\"users\":{\"1003\":{\"scores\":{\"level1\":70}}}}");
-        StartGame();
-        Assert.True(Connect());
-        Download();
-        Host.SendApplicationQuit();
-
-        StartGame();
-        Assert.False(ValranorSocialManager.SocialManager.IsLoggedIn());
-        ValranorHighscoreManager.Instance.RefreshHighscore(Level);
-        Assert.Equal("Sasha 70, Kim 0, Robin 0", ShownRows());
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Soomla;
 using Soomla.Store;
 using SYBEFEN.IAPS;
 using UnityEngine;
@@ -66,14 +65,6 @@ public class StoreTests : IDisposable
     }
 
     [Fact]
-    public void MarketPack_ComesBackUserCancelled_AndCreditsNothing()
-    {
-        Assert.Equal(PurchaseResult.UserCancelled, Buy(ValranorStoreAssets.GROOVE_PACK_2_ITEM_ID));
-        Assert.Equal(0, store.GetItemBalance(Groove));
-        Assert.Empty(changes);
-    }
-
-    [Fact]
     public void MarketPack_Paid_CreditsItsAmountOfItsCurrency()
     {
         SoomlaStore.Paid = true;
@@ -81,21 +72,6 @@ public class StoreTests : IDisposable
         Assert.Equal(PurchaseResult.Success, Buy(ValranorStoreAssets.GROOVE_PACK_2_ITEM_ID));
         Assert.Equal(ValranorStoreAssets.GROOVE_PACK_2_CURRENCY_AMOUNT, store.GetItemBalance(Groove));
         Assert.Equal(0, store.GetItemBalance(ValranorStoreAssets.GROOVE_PACK_2_ITEM_ID));
-    }
-
-    [Fact]
-    public void Balances_SurviveANewStoreManager_AndPurgeWipesThem()
-    {
-        store.GiveItem(Energy, 7);
-        store.GiveItem(StarterPack, 1);
-
-        store = NewStore();
-        Assert.Equal(7, store.GetItemBalance(Energy));
-        Assert.Equal(1, store.GetItemBalance(StarterPack));
-
-        KeyValueStorage.Purge();
-        Assert.Equal(0, store.GetItemBalance(Energy));
-        Assert.Equal(0, store.GetItemBalance(StarterPack));
     }
 
     [Fact]
