@@ -1,16 +1,10 @@
-// Stands in for FullSerializer's type cache (FullSerializer.Internal.fsTypeCache): records the assemblies handed to it.
-using System.Collections.Generic;
-using System.Reflection;
-
+// Stands in for FullSerializer's type cache (FullSerializer.Internal.fsTypeCache): takes the assemblies handed to it and keeps nothing, as nothing reads them.
 namespace FullSerializer.Internal
 {
     public static class fsTypeCache
     {
-        public static readonly HashSet<Assembly> Assemblies = new HashSet<Assembly>();
-
         public static void UseTypeToLocateAndAddAssembly<T>()
         {
-            Assemblies.Add(typeof(T).Assembly);
         }
     }
 }

@@ -46,14 +46,6 @@ namespace UnityEngine
 		// the play position in seconds, advancing with Time.time while playing
 		public float time
 		{
-			get
-			{
-				if (!isPlaying)
-				{
-					return offset;
-				}
-				return loop && Length > 0 ? Elapsed % Length : Elapsed;
-			}
 			set
 			{
 				offset = value;

@@ -32,7 +32,7 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent) { type = requiredComponent; }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperCenter, UpperRight, MiddleCenter }
 
 	public class TextAsset : Object
 	{

@@ -5,7 +5,6 @@ namespace SYBEFEN.Analytics {
 	public interface IAnalyticsService {
 		void Post(CustomEvent evnt);
 		void Post(ProgressionEvent evnt);
-		void Post(RevenueEvent evnt);
 		void Post(ResourceEvent evnt);
 	}
 }

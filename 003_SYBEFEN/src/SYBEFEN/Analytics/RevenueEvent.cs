@@ -7,12 +7,5 @@ namespace SYBEFEN.Analytics {
 		public int Price { get; }
 		public string Category { get; }
 		public string ID { get; }
-
-		public RevenueEvent(string currency, int price, string category, string id) {
-			Currency = currency;
-			Price = price;
-			Category = category;
-			ID = id;
-		}
 	}
 }
