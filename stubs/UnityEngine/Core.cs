@@ -292,7 +292,6 @@ namespace UnityEngine
 
 		public Quaternion localRotation
 		{
-			get { return localRot; }
 			set { localRot = value; }
 		}
 

@@ -68,7 +68,6 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return other is Vector3 v && x == v.x && y == v.y && z == v.z; }
 		public override int GetHashCode() { return HashCode.Combine(x, y, z); }
-		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
 	public struct Vector4
@@ -122,7 +121,6 @@ namespace UnityEngine
 				double ez = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
 				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Deg(double rad)
@@ -173,7 +171,6 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return other is Color c && this == c; }
 		public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
-		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 	public struct Rect

@@ -53,7 +53,7 @@ namespace UnityEngine.SceneManagement
 namespace UnityEngine.EventSystems
 {
 	public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+	public interface IDragHandler { }
 	public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 
 	public class PointerEventData { }

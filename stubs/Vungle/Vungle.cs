@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class AdFinishedEventArgs
 {
-    public bool WasCallToActionClicked { get; set; }
+    public bool WasCallToActionClicked { get; }
     public bool IsCompletedView { get; set; }
 }
 
