@@ -111,27 +111,12 @@ namespace DG.Tweening
             return TweenManager.To(target, () => target.sizeDelta, v => target.sizeDelta = v, a => endValue, TweenManager.Lerp, duration);
         }
 
-        public static Tweener DOColor(this Image target, Color endValue, float duration)
+        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
         {
             return TweenManager.To(target, () => target.color, v => target.color = v, a => endValue, TweenManager.Lerp, duration);
         }
 
-        public static Tweener DOColor(this RawImage target, Color endValue, float duration)
-        {
-            return TweenManager.To(target, () => target.color, v => target.color = v, a => endValue, TweenManager.Lerp, duration);
-        }
-
-        public static Tweener DOFade(this Image target, float endValue, float duration)
-        {
-            return TweenManager.To(target, () => target.color, v => target.color = v, a => new Color(a.r, a.g, a.b, endValue), TweenManager.Lerp, duration);
-        }
-
-        public static Tweener DOFade(this RawImage target, float endValue, float duration)
-        {
-            return TweenManager.To(target, () => target.color, v => target.color = v, a => new Color(a.r, a.g, a.b, endValue), TweenManager.Lerp, duration);
-        }
-
-        public static Tweener DOFade(this Text target, float endValue, float duration)
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
             return TweenManager.To(target, () => target.color, v => target.color = v, a => new Color(a.r, a.g, a.b, endValue), TweenManager.Lerp, duration);
         }
