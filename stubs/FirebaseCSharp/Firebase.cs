@@ -37,7 +37,7 @@ namespace FirebaseCSharp
 
 		public void GetValue()
 		{
-			Later(() =>
+			Host.NextFrame(() =>
 			{
 				JToken value;
 				try
@@ -59,7 +59,7 @@ namespace FirebaseCSharp
 
 		public void SetValue(object value)
 		{
-			Later(() =>
+			Host.NextFrame(() =>
 			{
 				JToken token = JToken.FromObject(value);
 				try
@@ -89,18 +89,6 @@ namespace FirebaseCSharp
 		private JObject Load()
 		{
 			return File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
-		}
-
-		// Runs the answer on the next frame, as a network answer arrives.
-		private static void Later(Action answer)
-		{
-			Action<float> onFrame = null;
-			onFrame = deltaTime =>
-			{
-				Host.Frame -= onFrame;
-				answer();
-			};
-			Host.Frame += onFrame;
 		}
 	}
 

@@ -24,15 +24,12 @@ public class Pushwoosh
     // the service answers with the device's token on the next frame
     public void RegisterForPushNotifications()
     {
-        Action<float> answer = null;
-        answer = deltaTime =>
+        UnityEngine.Host.NextFrame(() =>
         {
-            UnityEngine.Host.Frame -= answer;
             string token = "token-" + applicationCode;
             Console.WriteLine("Pushwoosh: registered, token " + token);
             OnRegisteredForPushNotifications?.Invoke(token);
-        };
-        UnityEngine.Host.Frame += answer;
+        });
     }
 
     // a remote push (the player's `push JSON` command)

@@ -14,6 +14,18 @@ namespace UnityEngine
 		// each frame after Update, coroutines and Invokes (DOTween and Spriter stand-ins advance on it)
 		public static event Action<float> Frame;
 
+		// runs the action once, at the Frame event after this call (the stand-ins' answers that come on a later frame)
+		public static void NextFrame(Action action)
+		{
+			Action<float> once = null;
+			once = deltaTime =>
+			{
+				Frame -= once;
+				action();
+			};
+			Frame += once;
+		}
+
 		public static void Reset(string persistentDataPath)
 		{
 			foreach (GameObject go in Engine.objects)

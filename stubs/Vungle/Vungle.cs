@@ -29,14 +29,11 @@ public static class Vungle
 
     public static void playAdWithOptions(Dictionary<string, object> options)
     {
-        Action<float> play = null;
-        play = deltaTime =>
+        Host.NextFrame(() =>
         {
-            Host.Frame -= play;
             onAdStartedEvent?.Invoke();
             onAdFinishedEvent?.Invoke(new AdFinishedEventArgs { IsCompletedView = true });
             adPlayableEvent?.Invoke(true);
-        };
-        Host.Frame += play;
+        });
     }
 }
