@@ -23,7 +23,7 @@ namespace Facebook
 	public static class FB
 	{
 		// The account file; by default stubs/Facebook/facebook_user.json, found by walking up from the current and the program's folder.
-		public static string AccountFile = FindAccountFile();
+		public static string AccountFile = Host.FindUpward(Path.Combine("stubs", "Facebook", "facebook_user.json"), File.Exists);
 
 		// Signs in as the account in the file; the callback gets null when there is no such file.
 		public static void LogIn(Action<FacebookAccount> onLogIn)
@@ -52,22 +52,6 @@ namespace Facebook
 		static FacebookAccount LoadAccount()
 		{
 			return File.Exists(AccountFile) ? JsonConvert.DeserializeObject<FacebookAccount>(File.ReadAllText(AccountFile)) : null;
-		}
-
-		static string FindAccountFile()
-		{
-			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-			{
-				for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-				{
-					string file = Path.Combine(dir.FullName, "stubs", "Facebook", "facebook_user.json");
-					if (File.Exists(file))
-					{
-						return file;
-					}
-				}
-			}
-			return null;
 		}
 	}
 }

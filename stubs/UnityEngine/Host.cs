@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
@@ -190,6 +191,23 @@ namespace UnityEngine
 		public static IEnumerable<GameObject> Objects
 		{
 			get { return Engine.objects.Where(go => !go.destroyed).ToList(); }
+		}
+
+		// the first path that exists, walking up from the current folder and then from the program's; null if none
+		public static string FindUpward(string relativePath, Func<string, bool> exists)
+		{
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			{
+				for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+				{
+					string path = Path.Combine(dir.FullName, relativePath);
+					if (exists(path))
+					{
+						return path;
+					}
+				}
+			}
+			return null;
 		}
 	}
 

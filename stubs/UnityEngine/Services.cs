@@ -148,16 +148,7 @@ namespace UnityEngine
 		{
 			if (gameFolder == null)
 			{
-				foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-				{
-					for (DirectoryInfo d = new DirectoryInfo(start); d != null && gameFolder == null; d = d.Parent)
-					{
-						if (Directory.Exists(Path.Combine(d.FullName, "003_SYBEFEN")))
-						{
-							gameFolder = Path.Combine(d.FullName, "003_SYBEFEN");
-						}
-					}
-				}
+				gameFolder = Host.FindUpward("003_SYBEFEN", Directory.Exists);
 			}
 			return gameFolder;
 		}
