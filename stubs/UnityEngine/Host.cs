@@ -114,13 +114,7 @@ namespace UnityEngine
 					Engine.Send(mb, "Start");
 				}
 			}
-			foreach (MonoBehaviour mb in Engine.Running())
-			{
-				if (mb.started && Engine.IsRunning(mb))
-				{
-					Engine.Send(mb, "Update");
-				}
-			}
+			Engine.SendStarted("Update");
 			Engine.RunInvokes();
 			Engine.RunCoroutines();
 			if (Frame != null)
@@ -137,13 +131,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			foreach (MonoBehaviour mb in Engine.Running())
-			{
-				if (mb.started && Engine.IsRunning(mb))
-				{
-					Engine.Send(mb, "LateUpdate");
-				}
-			}
+			Engine.SendStarted("LateUpdate");
 			Engine.ProcessDestroyQueue();
 			UI.ScrollRect.LayoutContents();
 		}
@@ -307,6 +295,18 @@ namespace UnityEngine
 				}
 			}
 			return list;
+		}
+
+		// a frame message to each running behaviour that has had Start
+		internal static void SendStarted(string name)
+		{
+			foreach (MonoBehaviour mb in Running())
+			{
+				if (mb.started && IsRunning(mb))
+				{
+					Send(mb, name);
+				}
+			}
 		}
 
 		internal static void WakeComponent(Component c)
