@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,10 +27,10 @@ public class GameCoreTests : IDisposable
             Directory.Delete(dir, true);
     }
 
-    static GameObject UI(string name, Transform parent = null, float width = 100, float height = 100)
+    static GameObject UI(string name, Transform parent = null)
     {
         var go = new GameObject(name);
-        go.AddComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+        go.AddComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
         if (parent != null)
             go.transform.SetParent(parent, false);
         return go;
