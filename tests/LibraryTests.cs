@@ -60,13 +60,18 @@ public class LibraryTests
         return adManager;
     }
 
-    // the game always caches again after hide; left unset, a shown format is not cached again
+    // the game always caches again after hide; left unset, a shown format is not cached again. The
+    // settings cache the first provider only, Cache<T>(true) every provider.
     [Fact]
-    public void AdManagerDoesNotCacheAgainAfterHideUnlessSet()
+    public void AdManagerDoesNotCacheAgainAfterHideUnlessSet_AndCachesForAllProvidersWhenAsked()
     {
         var provider = new Provider();
         NewAdManager(false, provider).Show<VideoAdFormat>();
         Assert.Equal(1, provider.CacheCalls);
+
+        var second = new OtherProvider();
+        NewAdManager(false, new Provider(), second).Cache<VideoAdFormat>(true);
+        Assert.Equal(1, second.CacheCalls);
     }
 
     [Fact]

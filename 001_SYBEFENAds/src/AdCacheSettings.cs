@@ -30,12 +30,12 @@ namespace SYBEFEN.Ads
             }
         }
 
-        public void CacheAds(IList<IAdProvider> adProviders, BaseAdFormat adFormat)
+        public void CacheAds(IList<IAdProvider> adProviders, BaseAdFormat adFormat, bool cacheForAllProviders = false)
         {
             if (!ShouldCacheAdFormat(adFormat))
                 return;
 
-            if (CacheAllAdProviders)
+            if (CacheAllAdProviders || cacheForAllProviders)
             {
                 foreach (var adProvider in adProviders)
                     CacheAd(adProvider, adFormat);

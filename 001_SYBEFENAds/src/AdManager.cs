@@ -93,7 +93,7 @@ namespace SYBEFEN.Ads
         public void Cache<T>(bool cacheForAllProviders) where T : BaseAdFormat
         {
             ValidateAdFormatExists<T>();
-            adCacheSettings.CacheAds(availableAdProviders, GetAdFormat<T>());
+            adCacheSettings.CacheAds(availableAdProviders, GetAdFormat<T>(), cacheForAllProviders);
         }
 
         /// <summary>

@@ -52,19 +52,28 @@ namespace SYBEFEN.Ads.Platform.UWP
   <UseRoundRobin>true</UseRoundRobin>
 </AdMediatorConfiguration>";
 
+        private readonly string template;
+        private string id;
+        private string name;
+
         public AdMediatorConfig(string id, string name)
         {
+            template = content;
+            this.id = id;
+            this.name = name;
             content = content.Replace("placeholder_id", id).Replace("placeholder_name", name);
         }
 
         public void SetId(string id)
         {
-            content = content.Replace("placeholder_id", id);
+            this.id = id;
+            content = template.Replace("placeholder_id", id).Replace("placeholder_name", name);
         }
 
         public void SetName(string name)
         {
-            content = content.Replace("placeholder_name", name);
+            this.name = name;
+            content = template.Replace("placeholder_id", id).Replace("placeholder_name", name);
         }
 
         public override string ToString()
