@@ -77,8 +77,8 @@ public class AdsTests
         Assert.Throws<InvalidOperationException>(() => ValranorAdManager.AdManager.Show<VideoAdFormat>());
     }
 
-    // Vungle's finish reaches the listeners as clicked, hidden, finished; a second show finishes twice (its
-    // handlers pile up) but its one-shot callback runs once
+    // Vungle's finish reaches the listeners as clicked, hidden, finished; a second show finishes once more
+    // and its one-shot callback runs once
     [Fact]
     public void VungleFinishReachesListenersAndTheOneShotCallbackRunsOnce()
     {
@@ -91,7 +91,7 @@ public class AdsTests
 
         adManager.Show<VideoAdFormat>(answers.Add);
         Host.Tick(1f / 60);
-        Assert.Equal(3, events.Count(e => e.Type == Type.DidFinish));
+        Assert.Equal(2, events.Count(e => e.Type == Type.DidFinish));
         Assert.Equal(2, answers.Count);
     }
 

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -67,6 +69,18 @@ public class JobsATests : IDisposable
 		Assert.Equal(("4", "5"), (Text("Energy"), Text("Groove")));
 		Assert.Equal(refresh.ToUniversalTime(), EconomyManager.Instance.energyRefresher.RefreshDate.ToUniversalTime());
 		Assert.StartsWith("2m", Text("EnergyTimer"));
+
+		// the main scene loaded again in the same process: the old scene's objects leave the static events
+		Program.Click("JumpNext");
+		Host.Run(2);
+		Host.LoadScene(1);
+		Host.Run(1);
+		string[] dead = typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+			.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType))
+			.SelectMany(f => ((Delegate)f.GetValue(null))?.GetInvocationList() ?? new Delegate[0])
+			.Where(d => d.Target is Object o && o == null).Select(d => d.Target.GetType().Name).Distinct().ToArray();
+		Assert.Empty(dead);
 	}
 
 	[Fact]
@@ -134,6 +148,10 @@ public class JobsATests : IDisposable
 		Program.Swipe(-1);
 		Host.Run(2);
 		Assert.Equal("Level1", Current().name);
+
+		// the smack button there breathes, wobbles and hovers, one loop each
+		SmackButtonBehaviour smack = Object.FindObjectOfType<SmackButtonBehaviour>();
+		Assert.Equal(new[] { 1, 1, 1 }, new object[] { smack.smackScaler, smack.smackwobble, smack.smackHover }.Select(b => DOTween.Kill(b)));
 	}
 
 	[Fact]

@@ -46,6 +46,10 @@ public class JobsBTests : IDisposable
 		BossScreen level1 = (BossScreen)ScreenManager.GetCurrentScreen();
 		BossScreen level2 = (BossScreen)ScreenManager.GetNextScreen();
 		Assert.True(level2.IsLocked());
+		// the result ribbon shakes by its punch of (10, 5) at most, wherever it stands
+		Transform front = Host.Objects.First(go => go.name == "Front" && go.transform.parent.name == "LevelResult").transform;
+		float shake = 0;
+		Host.Frame += dt => shake = Math.Max(shake, front.localPosition.magnitude);
 
 		Smack();
 		Assert.Equal(4, Economy.Energy);
@@ -53,6 +57,7 @@ public class JobsBTests : IDisposable
 		PlayLevel("Level1");
 
 		Assert.Equal(Enumerable.Repeat(3, 8), results);
+		Assert.InRange(shake, 1, 11.2f);
 		Assert.Equal(State.InMenu, CurrentState);
 		PlayerData.PlayerLevelData saved = PlayerData.LoadData<PlayerData.PlayerLevelData>(level1.BossScreenInfo.Id);
 		Assert.Equal(3, saved.Stars);

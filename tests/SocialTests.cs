@@ -95,7 +95,7 @@ public class SocialTests : IDisposable
     }
 
     [Fact]
-    public void EmptyAccessToken_FailsTheLogin_AndLeavesTheGameLoggedOut()
+    public void EmptyAccessTokenOrNoAnswer_FailsTheLogin_AndLeavesTheGameLoggedOut()
     {
         WriteAccount("");
         StartGame();
@@ -108,6 +108,16 @@ public class SocialTests : IDisposable
         Assert.Equal(0, connected);
         Assert.Empty(ValranorSocialManager.Instance.CachedFriends);
         Assert.Throws<InvalidOperationException>(() => ValranorDatabase.Instance.SaveScore("1001", Level, 1));
+
+        // a game server that does not answer (a closed loopback port) gives an empty text, no login
+        WriteAccount("token-1001");
+        StartGame();
+        var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        closed.Start();
+        ValranorDatabase.Instance.loginAddress = "http://127.0.0.1:" + ((System.Net.IPEndPoint)closed.LocalEndpoint).Port + "/login.php";
+        closed.Stop();
+        Assert.False(Connect());
+        Assert.False(ValranorSocialManager.SocialManager.IsLoggedIn());
     }
 
     [Fact]
@@ -124,5 +134,10 @@ public class SocialTests : IDisposable
         ValranorHighscoreManager.Instance.SetSelfScore(Level, 420);
         Assert.Equal(420, OnlineScore("1001"));
         Assert.Equal("Robin 420, Kim 0, Sasha 0", ShownRows());
+
+        // no users asked for: the answer comes at once, empty
+        Dictionary<string, int> none = null;
+        ValranorDatabase.Instance.GetUsersScore(new List<string>(), Level, scores => none = scores);
+        Assert.Empty(none);
     }
 }

@@ -23,7 +23,7 @@ public class ActivateDeactivateTweenBehaviour : MonoBehaviour
     public void ActivateObject()
     {
         rectTransform.DOKill();
-        var button = GetComponentInChildren<Button>();
+        var button = GetComponentInChildren<Button>(true);
         if (button != null)
         {
             button.interactable = true;

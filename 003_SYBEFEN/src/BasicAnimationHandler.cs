@@ -28,9 +28,10 @@ public class BasicAnimationHandler : MonoBehaviour
         currentAnimation = animator.CurrentAnimation.Name;
     }
 
-    void OnDestroyed()
+    void OnDestroy()
     {
-        animator.AnimationFinished -= _OnAnimationFinished;
+        if (animator != null)
+            animator.AnimationFinished -= _OnAnimationFinished;
     }
 
     void SwitchAnimation(int offset)

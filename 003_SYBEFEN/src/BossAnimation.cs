@@ -52,7 +52,7 @@ public class BossAnimation : MonoBehaviour
         gameObject.GetComponent<SpriterDotNetBehaviour>().enabled = false;
     }
 
-    void OnDestroyed()
+    void OnDestroy()
     {
         UIStateManager.OnStateChange -= StateChanged;
         animator.AnimationFinished -= OnAnimationFinished;

@@ -266,5 +266,7 @@ public class BossScreen : BaseScreen, ILockableScreen
     private void OnDestroy()
     {
         DOTween.Kill(stringRectTransform);
+        ValranorHighscoreManager.Instance.OnHighscoreDownloaded -= Instance_OnHighscoreDownloaded;
+        ValranorSocialManager.OnConnected -= ValranorSocialManager_OnConnected;
     }
 }

@@ -15,6 +15,11 @@ public class BullySignBehaviour : MonoBehaviour
         rectTransform = GetComponent<RectTransform>();
     }
 
+    void OnDestroy()
+    {
+        UIStateManager.OnStateChange -= UIStateManager_OnStateChange;
+    }
+
     void UIStateManager_OnStateChange(State state)
     {
         if (state == State.BossWarning)

@@ -82,6 +82,11 @@ public class EconomyManager : MonoBehaviour {
         ValranorSocialManager.OnConnected += ValranorSocialManager_OnConnected;
     }
 
+    private void OnDestroy()
+    {
+        ValranorSocialManager.OnConnected -= ValranorSocialManager_OnConnected;
+    }
+
     private void ValranorSocialManager_OnConnected()
     {
         if(PlayerPrefs.GetInt("ConnectRewardGiven", 0) == 0)

@@ -19,6 +19,11 @@ public class FailPopupBehavior : MonoBehaviour
      UIStateManager.OnStateChange += UIStateManager_OnStateChange;      
   }
 
+  private void OnDestroy()
+  {
+     UIStateManager.OnStateChange -= UIStateManager_OnStateChange;
+  }
+
   private void UIStateManager_OnStateChange(State state)
   {
       if(this.gameObject.activeSelf == true && state != State.BroModeFail){

@@ -22,6 +22,11 @@ public class FailText : MonoBehaviour
         audioSource = GetComponent<AudioSource>();
     }
 
+    void OnDestroy()
+    {
+        GameManager.OnGameFailed -= GameManager_OnGameFailed;
+    }
+
     // Use this for initialization
     void Start ()
     {

@@ -92,6 +92,13 @@ public class GameManager : MonoBehaviour
         
     }
 
+    void OnDestroy()
+    {
+        NoteCircle.OnFail -= NoteCircle_OnFail;
+        ValranorBehaviour.OnHitCheck -= ValranorBehaviour_OnHitCheck;
+        ValranorBehaviour.OnFail -= ValranorBehaviour_OnFail;
+    }
+
     public void StartGame()
     {
         BossScreen bossScreen = ScreenManager.GetCurrentScreen() as BossScreen;

@@ -13,6 +13,11 @@ public class GatherAndSmackBehaviour : MonoBehaviour
         UIStateManager.OnStateChange += UIStateManager_OnStateChange;
     }
 
+    void OnDestroy()
+    {
+        UIStateManager.OnStateChange -= UIStateManager_OnStateChange;
+    }
+
     public void StartAnimating()
     {
 

@@ -100,6 +100,7 @@ public class GrooveSpendGainEffectBehaviour : MonoBehaviour
 
     private void SetText(int groove, int oldValue)
     {
+        DOTween.Kill(textRectTransform);
         textRectTransform.gameObject.SetActive(true);
 
         // For example, 100 to 150 shows "+50" and 100 to 80 shows "-20". A zero difference falls

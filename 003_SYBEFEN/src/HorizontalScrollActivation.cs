@@ -9,6 +9,10 @@ public class HorizontalScrollActivation : MonoBehaviour {
         UIStateManager.OnStateChange += StateChanged;
 	}
 
+    void OnDestroy () {
+        UIStateManager.OnStateChange -= StateChanged;
+    }
+
     void StateChanged (State s)
     {
         if (s != State.InMenu)

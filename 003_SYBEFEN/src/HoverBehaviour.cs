@@ -26,8 +26,9 @@ public class HoverBehaviour : MonoBehaviour {
 
     public void ActivateHover ()
     {
+        DOTween.Kill(this);
         rectTransform.anchoredPosition = startingPosition;
-        rectTransform.DOAnchorPos(new Vector3(rectTransform.localPosition.x, rectTransform.localPosition.y + hoverDistance, rectTransform.localPosition.z), hoverTime).SetEase(Ease.InOutCubic).SetLoops(-1, LoopType.Yoyo).SetId(this)
+        rectTransform.DOAnchorPos(new Vector2(startingPosition.x, startingPosition.y + hoverDistance), hoverTime).SetEase(Ease.InOutCubic).SetLoops(-1, LoopType.Yoyo).SetId(this)
             .OnComplete(() => { });
     }
 
@@ -43,7 +44,8 @@ public class HoverBehaviour : MonoBehaviour {
 
     void OnEnable ()
     {
-        ActivateHover();
+        if (isHoverFromStart)
+            ActivateHover();
     }
 
     public void StopHover ()

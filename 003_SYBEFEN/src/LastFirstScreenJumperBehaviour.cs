@@ -24,6 +24,11 @@ public class LastFirstScreenJumperBehaviour : MonoBehaviour {
         GameManager.OnNextLevelUnlocked += GameManager_OnNextLevelUnlocked;
     }
 
+    private void OnDestroy()
+    {
+        GameManager.OnNextLevelUnlocked -= GameManager_OnNextLevelUnlocked;
+    }
+
     private void GameManager_OnNextLevelUnlocked()
     {
         ActivateAndAnimate();

@@ -24,6 +24,11 @@ public class LevelInfoHolderBehaviour : MonoBehaviour {
         UIStateManager.OnStateChange += UIStateManager_OnStateChange;
 	}
 
+    void OnDestroy ()
+    {
+        UIStateManager.OnStateChange -= UIStateManager_OnStateChange;
+    }
+
     private void UIStateManager_OnStateChange(State state)
     {
         if (this.gameObject.activeSelf)
@@ -31,6 +36,10 @@ public class LevelInfoHolderBehaviour : MonoBehaviour {
             if (state != State.InMenu)
             {
                 Invoke("InvokedDisable", 1);
+            }
+            else
+            {
+                CancelInvoke("InvokedDisable");
             }
         }
         else

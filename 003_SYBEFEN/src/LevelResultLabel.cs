@@ -41,8 +41,8 @@ public class LevelResultLabel : MonoBehaviour
         frontRawImage.texture = resultTextureFront[result];
         backRawImage.SetNativeSize();
         frontRawImage.SetNativeSize();
-        front.transform.DOPunchPosition(front.transform.position + new Vector3(10, 5,0), 2, 20, 1, false);
-        back.transform.DOPunchPosition(back.transform.position + new Vector3(20, 10, 0), 2, 30, 1, false);
+        front.transform.DOPunchPosition(new Vector3(10, 5, 0), 2, 20, 1, false);
+        back.transform.DOPunchPosition(new Vector3(20, 10, 0), 2, 30, 1, false);
         front.transform.DOScale(Vector2.one, 0.5f).SetEase(Ease.OutElastic).OnComplete(() =>
         {
             front.transform.DOScale(Vector2.zero, 0.5f).SetDelay(1.2f).SetEase(Ease.InElastic);
@@ -79,7 +79,7 @@ public class LevelResultLabel : MonoBehaviour
     public void NewHighScore()
     {
         newHighScore.localScale = Vector3.zero;
-        newHighScore.transform.DOPunchPosition(front.transform.position + new Vector3(10, 5, 0), 2, 20, 1, false);
+        newHighScore.transform.DOPunchPosition(new Vector3(10, 5, 0), 2, 20, 1, false);
         newHighScore.transform.DOScale(Vector2.one, 0.5f).SetEase(Ease.OutElastic).OnComplete(() =>
         {
             newHighScore.transform.DOScale(Vector2.zero, 0.5f).SetDelay(1.2f).SetEase(Ease.InElastic);

@@ -12,6 +12,12 @@ public class LifeLineHandler : MonoBehaviour
         GameManager.OnReset += OnReset;
     }
 
+    private void OnDestroy()
+    {
+        GameManager.OnLifeLoss -= OnLifeLoss;
+        GameManager.OnReset -= OnReset;
+    }
+
     private void OnReset()
     {
         fails = 0;

@@ -18,7 +18,7 @@ public class PopupBehaviour : MonoBehaviour {
 		
 	public void EnterPopup()
 	{
-		rectTransform.DOKill(true);
+		rectTransform.DOKill();
 		gameObject.SetActive(true);
 		rectTransform.localScale = Vector2.zero;
 		rectTransform.eulerAngles = new Vector3(0f,0f,-50f);

@@ -54,6 +54,15 @@ public class ProgressbarBehaviour : MonoBehaviour
         scoreStartingPivot = scoreTextRect.pivot;
     }
 
+    private void OnDestroy()
+    {
+        GameManager.OnBeatResult -= GameManager_OnBeatResult;
+        GameManager.OnLifeLoss -= GameManager_OnLifeLoss;
+        GameManager.OnGameStart -= GameManager_OnGameStart;
+        GameManager.OnGameFailed -= GameManager_OnGameFailed;
+        GameManager.OnBossFinished -= GameManager_OnBossFinished;
+    }
+
     private void GameManager_OnBossFinished()
     {
         scoreText.alignment = TextAnchor.UpperCenter;

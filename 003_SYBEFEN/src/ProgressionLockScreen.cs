@@ -173,8 +173,8 @@ public class ProgressionLockScreen : BaseScreen, ILockableScreen {
     if (nextScreen != null)
     {
       nextScreen.SetLocked(false);
+      PlayerData.SaveData(nextScreen.BossScreenInfo.PlayerLevelData);
     }
-    PlayerData.SaveData(nextScreen.BossScreenInfo.PlayerLevelData);
 
     if (isProgressedByFriends)
     {
@@ -368,5 +368,7 @@ public class ProgressionLockScreen : BaseScreen, ILockableScreen {
   {
     KillTweens();
     ValranorSocialManager.OnConnected -= ValranorFacebookManager_OnConnected;
+    EconomyManager.Instance.OnInitialized -= Instance_OnInitialized;
+    EconomyManager.Instance.OnPaywallPurchasedUnlocked -= Instance_OnPaywallPurchasedUnlocked;
   }
 }

@@ -57,6 +57,8 @@ public class RandomStartingFrame : MonoBehaviour
 		}
 		else
 		{
+			img.gameObject.SetActive(true);
+			img.enabled = true;
 			img.texture = frame[x];
 		}
 

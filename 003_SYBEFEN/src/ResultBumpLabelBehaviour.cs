@@ -20,6 +20,14 @@ public class ResultBumpLabelBehaviour : MonoBehaviour
         rectTransform = GetComponent<RectTransform>();
     }
 
+    private void OnDestroy()
+    {
+        GameManager.OnBeatResult -= GameManager_OnBeatResult;
+        GameManager.OnLifeLoss -= GameManager_OnLifeLoss;
+        NoteCircle.OnLifeLossTutorial -= GameManager_OnLifeLoss;
+        ValranorBehaviour.OnLifeLossTutorial -= GameManager_OnLifeLoss;
+    }
+
     private void GameManager_OnLifeLoss()
     {
         if (GameManager.isBumpResultActive)
@@ -46,7 +54,7 @@ public class ResultBumpLabelBehaviour : MonoBehaviour
         DOTween.Kill("textBump");
         resultLabel.transform.localScale = Vector2.zero;
         resultLabel.rectTransform.anchoredPosition = Vector2.zero;
-        resultLabel.transform.DOPunchPosition(resultLabel.transform.position + new Vector3(10, 0, 0), 0.5f, 20, 1f, false);
+        resultLabel.transform.DOPunchPosition(new Vector3(10, 0, 0), 0.5f, 20, 1f, false);
         resultLabel.transform.DOScale(Vector2.one * 1.5f, 0.5f).SetEase(Ease.OutElastic).SetId("textBump").OnComplete(() =>
         {
             resultLabel.transform.DOScale(Vector2.zero, 0.1f).SetId("textBump");

@@ -45,7 +45,7 @@ public class RewardBehaviour : MonoBehaviour
     void AutoCollect(int value)
     {
         GameManager.OnGameStart -= AutoCollect;
-        this.Invoke("InvokedAutoCollect", rewardIndex * 0.1f + 3 / SpawnManager.rewardsInAir * 0.1f);
+        this.Invoke("InvokedAutoCollect", rewardIndex * 0.1f + 3f / SpawnManager.rewardsInAir * 0.1f);
     }
 
     void InvokedAutoCollect()
@@ -62,8 +62,8 @@ public class RewardBehaviour : MonoBehaviour
     {
         rewardCountText.text = reward.ToString();
         rectTransform.localScale = Vector2.zero;
-        rectTransform.DOAnchorPosY(RewardPositions[positionIndex].y + positionOffset.x, Random.Range(1f, 3f)).SetEase(Ease.OutElastic);
-        rectTransform.DOAnchorPosX(RewardPositions[positionIndex].x + positionOffset.y, Random.Range(2f, 4f)).SetEase(Ease.OutElastic);
+        rectTransform.DOAnchorPosY(RewardPositions[positionIndex].y + positionOffset.y, Random.Range(1f, 3f)).SetEase(Ease.OutElastic);
+        rectTransform.DOAnchorPosX(RewardPositions[positionIndex].x + positionOffset.x, Random.Range(2f, 4f)).SetEase(Ease.OutElastic);
         rectTransform.DOScale(Vector2.one, .5f).SetEase(Ease.OutElastic);
     }
 

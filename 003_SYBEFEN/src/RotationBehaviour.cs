@@ -28,7 +28,7 @@ public class RotationBehaviour : MonoBehaviour
     {
         if (counterClockwise) directionalMultiplyer = 1; else directionalMultiplyer = -1;
 
-        rectTransform.DORotate(new Vector3(0, 0, startingRotation.z + 360 * directionalMultiplyer), rotationTime, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetId(this).OnComplete(() =>
+        rectTransform.DORotate(new Vector3(0, 0, 360 * directionalMultiplyer), rotationTime, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetId(this).OnComplete(() =>
         {
             activateRotation(); //LOOP
             return;
@@ -38,6 +38,14 @@ public class RotationBehaviour : MonoBehaviour
     public void StopRotation()
     {
         DOTween.Kill(rectTransform);
+    }
+
+    private void OnEnable()
+    {
+        if (rectTransform != null && RototateFromStart)
+        {
+            activateRotation();
+        }
     }
 
     private void OnDisable()

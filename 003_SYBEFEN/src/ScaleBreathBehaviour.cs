@@ -30,6 +30,7 @@ public class ScaleBreathBehaviour : MonoBehaviour
 
     public void ActivateScaleBreathing()
     {
+        DOTween.Kill(this);
         rectTransform.localScale = startingScale;
 
         if (isOnlyX)
@@ -41,7 +42,7 @@ public class ScaleBreathBehaviour : MonoBehaviour
         else if (isOnlyY)
         {
             rectTransform.localScale = new Vector3(rectTransform.localScale.x, scaleMin);
-            rectTransform.DOScale(new Vector3(rectTransform.localScale.x, rectTransform.localScale.y * scaleMax), breathTime).
+            rectTransform.DOScale(new Vector3(rectTransform.localScale.x, scaleMax), breathTime).
                 SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutCubic).SetId(this);
         }
         else if (mirrorBreath)
@@ -78,7 +79,8 @@ public class ScaleBreathBehaviour : MonoBehaviour
 
     private void OnEnable()
     {
-        ActivateScaleBreathing();
+        if (isBreathingFromStart)
+            ActivateScaleBreathing();
     }
 
     public void StopScaleBreathing()

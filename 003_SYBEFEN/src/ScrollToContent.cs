@@ -123,10 +123,8 @@ public class ScrollToContent : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         int screenIndex = screens.FindIndex(a => a == screen);
         screens.RemoveAt(screenIndex);
 
-        float targetAndCurrentDistance = Mathf.Abs(lerpTarget.x - contentContainer.localPosition.x);
-
         isLerping = false;
-        contentContainer.localPosition = new Vector2(targetAndCurrentDistance, screenPositions[screenIndex].y);
+        contentContainer.localPosition = new Vector2(lerpTarget.x, screenPositions[screenIndex].y);
 
         Destroy(screen.gameObject);
 

@@ -339,10 +339,10 @@ public class SimpleTest : MonoBehaviour
     public void BuyCurrencyPackWithRealMoney()
     {
         // There is no affordability check here because the catalogue prices this pack with a
-        // market product, not with coins. The log reads the balance of the pack id itself.
+        // market product, not with coins. The log reads the balance of the currency it grants.
         storeManager.Buy(TestStoreAssets.CURRENCY_PACK_ITEM_ID, (purchaseResult, itemId) =>
         {
-            Debug.Log("CURRENCY_PACK_ITEM_ID just got bought! Balance is now: " + storeManager.GetItemBalance(itemId));
+            Debug.Log("CURRENCY_PACK_ITEM_ID just got bought! Balance is now: " + storeManager.GetItemBalance(TestStoreAssets.CURRENCY_ITEM_ID));
         });
     }
 

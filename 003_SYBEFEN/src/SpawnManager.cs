@@ -92,6 +92,7 @@ public class SpawnManager : MonoBehaviour
             while (lastSpawnIndex == n);
         }
 
+        int previousSpawnIndex = lastSpawnIndex;
         lastSpawnIndex = n;
 
         float height = BromodeSpawners[n].GetComponent<RectTransform>().rect.height;
@@ -117,7 +118,7 @@ public class SpawnManager : MonoBehaviour
             else if (n == 1)
             {
                 //set to close to player
-                if(lastSpawnIndex == 2)
+                if(previousSpawnIndex == 2)
                 {
                     n = 0;
                     lastSpawnIndex = 0;

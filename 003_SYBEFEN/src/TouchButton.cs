@@ -11,6 +11,11 @@ public class TouchButton : Button
         base.OnPointerClick(eventData);
     }
 
+    // the click already fired on the press, so the release fires none
+    public override void OnPointerClick(PointerEventData eventData)
+    {
+    }
+
     public override void OnPointerEnter(PointerEventData eventData)
     {
         base.OnPointerEnter(eventData);

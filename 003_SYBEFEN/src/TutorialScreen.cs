@@ -343,7 +343,7 @@ public class TutorialScreen : BaseScreen
             OnTutClick(1);
             InfoLabelUpdate("A little off");
         }
-        else if (t > timeBetweenBeat)
+        else if (t > timeBetweenBeat / 2)
         {
             InfoLabelUpdate("Too Early!");
             consecutiveHits = 0;

@@ -206,7 +206,7 @@ public class TutorialScreen1 : BaseScreen {
     private void ExitLifelineHolder() {
         lifelineActive = false;
         lifelineHolderScript.OnReset();
-        lifelineHolderRect.anchoredPosition = new Vector2(0, -250);
+        lifelineHolderRect.anchoredPosition = new Vector2(0, 175);
         lifelineHolderRect.DOAnchorPos(new Vector2(0, -250), 0.5f).SetEase(Ease.OutBack);
     }
 

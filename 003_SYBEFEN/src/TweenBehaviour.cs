@@ -12,6 +12,11 @@ public class TweenBehaviour : MonoBehaviour
         UIStateManager.OnStateChange += StateChanged;
     }
 
+    void OnDestroy()
+    {
+        UIStateManager.OnStateChange -= StateChanged;
+    }
+
     private void StateChanged(State state)
     {
         if (tweenStyle == TweenStyle.Continue && UIStateManager.instance.CurrentState == State.BroModeFail)

@@ -100,6 +100,11 @@ public class ValranorDatabase : MonoBehaviour
                 }
 			});
         }
+
+		if (userCount == 0 && onGetFriendsScore != null)
+		{
+			onGetFriendsScore(scores);
+		}
 	}
 
 	public void Login(string accessToken, Action<bool, string> onLoginComplete)
@@ -112,7 +117,7 @@ public class ValranorDatabase : MonoBehaviour
 		// Check credentials with php file and get custom token
 		WWW www = new WWW(loginAddress + "?access_token=" + Uri.EscapeDataString(accessToken ?? string.Empty));
 		yield return www;
-		authString = (www.text == "-1") ? null : www.text;
+		authString = (www.text == "-1" || string.IsNullOrEmpty(www.text)) ? null : www.text;
 
 		// create the firebase path root element and save reference to it for further use
 		if (authString != null)

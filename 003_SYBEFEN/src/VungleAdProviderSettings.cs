@@ -23,9 +23,17 @@ public class VungleAdProviderSettings : AdProviderSettings
         {
             get
             {
-               // Key returns androidKey whatever the platform; iOSKey and windowsKey are read only
-               // by VungleAdProvider.
-               return androidKey;
+               switch (Application.platform)
+               {
+                   case RuntimePlatform.IPhonePlayer:
+                       return iOSKey;
+                   case RuntimePlatform.WSAPlayerX86:
+                   case RuntimePlatform.WSAPlayerX64:
+                   case RuntimePlatform.WSAPlayerARM:
+                       return windowsKey;
+                   default:
+                       return androidKey;
+               }
             }
         }
     }

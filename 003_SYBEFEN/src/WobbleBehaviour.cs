@@ -1,7 +1,8 @@
 /*
  * Rocks a UI element back and forth around its starting Z rotation forever with an eased DOTween
- * yoyo loop. Awake records the starting angle, and OnEnable and ActivateWobble reset to it before
- * starting the tween. Disabling, destroying or StopWobble kills the tween and completes it first.
+ * yoyo loop. Awake records the starting angle, and ActivateWobble (also on enable when wobbling from
+ * start) kills the running wobble and resets to it before starting the tween. Disabling, destroying
+ * or StopWobble kills the tween and completes it first.
  */
 #pragma warning disable 649
 using UnityEngine;
@@ -34,6 +35,7 @@ public class WobbleBehaviour : MonoBehaviour {
     }
     
     public void ActivateWobble() {
+        DOTween.Kill(this);
         rectTransform.localEulerAngles = new Vector3(0, 0, startingRotation);
 
         if (counterClockwise) {
@@ -57,7 +59,8 @@ public class WobbleBehaviour : MonoBehaviour {
     }
 
     void OnEnable() {
-        ActivateWobble();
+        if (isWobbleFromStart)
+            ActivateWobble();
     }
 
     public void StopWobble() {

@@ -48,8 +48,8 @@ public class comboCounter : MonoBehaviour
         DOTween.Kill("textBump");
         timingLabel.GetComponent<Text>().text = t;
         timingLabel.transform.localScale = Vector2.zero;
-        // This punch has no id, so the textBump kill above does not stop it.
-        timingLabel.transform.DOPunchPosition(timingLabel.transform.position + new Vector3(10, 0, 0) , 0.5F, 20, 1F, false);
+        DOTween.Kill("textBumpPunch", true);
+        timingLabel.transform.DOPunchPosition(new Vector3(10, 0, 0), 0.5F, 20, 1F, false).SetId("textBumpPunch");
 		// Pops from zero to full size, then shrinks back to zero in 0.1 s. Both steps carry the
 		// textBump id, so the next call cancels them.
 		timingLabel.transform.DOScale(Vector2.one, 0.5F).SetEase(Ease.OutElastic).SetId("textBump").OnComplete(delegate {

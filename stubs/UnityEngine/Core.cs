@@ -146,9 +146,9 @@ namespace UnityEngine
 			return components.OfType<T>().ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			return GetComponentsInChildren<T>().FirstOrDefault();
+			return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -205,7 +205,7 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
 	}

@@ -26,9 +26,17 @@ namespace SYBEFEN.Ads
             {
                 get
                 {
-                   // Key returns androidKey on every platform; iOSKey and windowsKey are not read
-                   // here.
-                   return androidKey;
+                   switch (Application.platform)
+                   {
+                       case RuntimePlatform.IPhonePlayer:
+                           return iOSKey;
+                       case RuntimePlatform.WSAPlayerX86:
+                       case RuntimePlatform.WSAPlayerX64:
+                       case RuntimePlatform.WSAPlayerARM:
+                           return windowsKey;
+                       default:
+                           return androidKey;
+                   }
                 }
             }
         }

@@ -51,8 +51,11 @@ namespace SYBEFEN.Ads
         public override void OnShow(BaseAdFormat adFormat) 
         {
             Vungle.playAdWithOptions(new Dictionary<string, object>());
-            // Playback is requested before the handlers are attached. The subscriptions are added
-            // on each call and are not removed anywhere in this class.
+            // Playback is requested before the handlers are attached. Each show drops the
+            // subscriptions of the one before, so every event is handled once.
+            Vungle.adPlayableEvent -= Vungle_adPlayableEvent;
+            Vungle.onAdStartedEvent -= Vungle_onAdStartedEvent;
+            Vungle.onAdFinishedEvent -= Vungle_onAdFinishedEvent;
             Vungle.adPlayableEvent += Vungle_adPlayableEvent;
             Vungle.onAdStartedEvent += Vungle_onAdStartedEvent;
             Vungle.onAdFinishedEvent += Vungle_onAdFinishedEvent;
