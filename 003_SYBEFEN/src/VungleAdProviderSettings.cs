@@ -23,17 +23,9 @@ public class VungleAdProviderSettings : AdProviderSettings
         {
             get
             {
-               switch (Application.platform)
-               {
-                   case RuntimePlatform.IPhonePlayer:
-                       return iOSKey;
-                   case RuntimePlatform.WSAPlayerX86:
-                   case RuntimePlatform.WSAPlayerX64:
-                   case RuntimePlatform.WSAPlayerARM:
-                       return windowsKey;
-                   default:
-                       return androidKey;
-               }
+               // Key returns androidKey whatever the platform; iOSKey and windowsKey are read only
+               // by VungleAdProvider.
+               return androidKey;
             }
         }
     }
