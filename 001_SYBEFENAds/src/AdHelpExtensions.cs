@@ -20,7 +20,7 @@ namespace SYBEFEN.Ads
             }
 
             if (oldItem != null)
-                list.Insert(newIndex, (T) oldItem);
+                list.Insert(newIndex, oldItem);
         }
     }
 }
