@@ -18,9 +18,9 @@ namespace SYBEFEN.Notifications
 
             this.pushProvider = pushProvider;
 
-            pushProvider.OnRegisteredForPushNotifications = pushProvider.OnRegisteredForPushNotifications + InternalOnRegisteredForPushNotifications;
-            pushProvider.OnFailedToRegisteredForPushNotifications = pushProvider.OnFailedToRegisteredForPushNotifications + InternalOnFailedToRegisteredForPushNotifications;
-            pushProvider.OnPushNotificationsReceived = pushProvider.OnPushNotificationsReceived + InternalOnPushNotificationsReceived;
+            pushProvider.OnRegisteredForPushNotifications += InternalOnRegisteredForPushNotifications;
+            pushProvider.OnFailedToRegisteredForPushNotifications += InternalOnFailedToRegisteredForPushNotifications;
+            pushProvider.OnPushNotificationsReceived += InternalOnPushNotificationsReceived;
 
             pushProvider.Initialize();
         }
@@ -33,12 +33,12 @@ namespace SYBEFEN.Notifications
 
         public void ScheduleLocalNotification(string message, DateTime date)
         {
-            ((ILocalNotificationCapable) pushProvider).ScheduleLocalNotification(message, date);
+            pushProvider.ScheduleLocalNotification(message, date);
         }
 
         public void ScheduleLocalNotification(string message, DateTime date, string payload)
         {
-            ((ILocalNotificationCapable)pushProvider).ScheduleLocalNotification(message, date, payload);
+            pushProvider.ScheduleLocalNotification(message, date, payload);
         }
 
         public void ClearLocalNotifications()
