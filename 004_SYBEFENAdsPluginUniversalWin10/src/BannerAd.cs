@@ -1,4 +1,3 @@
-using SYBEFEN.Ads.Plugin.UniversalWin10;
 using System;
 
 namespace SYBEFEN.Ads.Plugin.UniversalWin10
