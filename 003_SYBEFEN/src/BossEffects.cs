@@ -34,14 +34,12 @@ public class BossEffects : MonoBehaviour {
 	{
 		smackLabels = new ObjectPool<GameObject> (() => 
 		{
-			GameObject g = Instantiate (smackLabel, objectHolder, false) as GameObject;
-			return g;
+			return Instantiate (smackLabel, objectHolder, false);
 		});
 		
 		hitEffects = new ObjectPool<GameObject> (() => 
 		{
-			GameObject g = Instantiate (hitEffect, objectHolder, false) as GameObject;
-			return g;
+			return Instantiate (hitEffect, objectHolder, false);
 		});
 	}
 

@@ -28,7 +28,7 @@ public class BossInstantiationHandler : MonoBehaviour
 
     void OnEnable () 
 	{
-        bossInstance = Instantiate(boss, transform, false) as BossAnimation;
+        bossInstance = Instantiate(boss, transform, false);
         bossInstance.OnInstantiated();
         if(anim != string.Empty)
         {

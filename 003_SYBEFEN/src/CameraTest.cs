@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class CameraTest : MonoBehaviour {
 
-	public CameraTest ()
-	{
-	}
-
     // Update is called once per frame
     void Update()
     {

@@ -18,7 +18,7 @@ public class CandyRewardBehaviour : MonoBehaviour
         if (ScreenManager.GetCurrentScreenIndex() != 0)
             CandybagEffect();
 
-        CandyBurstEffect tmpCandyParticles = Instantiate(candyParticleEfect, transform.parent, true) as CandyBurstEffect;
+        CandyBurstEffect tmpCandyParticles = Instantiate(candyParticleEfect, transform.parent, true);
         tmpCandyParticles.transform.localScale = Vector2.one;
         tmpCandyParticles.transform.position = this.transform.position;
     }

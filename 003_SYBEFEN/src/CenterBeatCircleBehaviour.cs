@@ -21,7 +21,7 @@ public class CenterBeatCircleBehaviour : MonoBehaviour
 
     public void SetBeat(float t)
     {
-        Transform outerCircle = Instantiate(outerCircleTransform, transform, true) as Transform;
+        Transform outerCircle = Instantiate(outerCircleTransform, transform, true);
 
         if (currentBeats > 3)
         {

@@ -151,7 +151,7 @@ public class LevelInfoHolderBehaviour : MonoBehaviour {
 
     public void ShowCredit()
     {
-        MusicInfoPopupBehavior credit = Instantiate(musicCredits, canvas, true) as MusicInfoPopupBehavior;
+        MusicInfoPopupBehavior credit = Instantiate(musicCredits, canvas, true);
 
         credit.transform.localScale = Vector2.zero;
         credit.transform.eulerAngles = new Vector3(0, 0, 45);

@@ -87,7 +87,7 @@ public class LittleGirlScreen : BaseScreen
 
     private void Awake()
     {
-        this.isIntroDone = ((PlayerPrefs.GetInt("has_completed_tutorial") != 0) ? true : false);
+        this.isIntroDone = PlayerPrefs.GetInt("has_completed_tutorial") != 0;
         if (this.isIntroDone)
         {
             this.girlAnimation.gameObject.SetActive(true);
@@ -155,7 +155,7 @@ public class LittleGirlScreen : BaseScreen
     {
         DOTween.Kill(this.smack, true);
         DOTween.Kill(this.helpHer, true);
-        this.isIntroDone = ((PlayerPrefs.GetInt("has_completed_tutorial") != 0) ? true : false);
+        this.isIntroDone = PlayerPrefs.GetInt("has_completed_tutorial") != 0;
         GiftButtonBehaviour.instance.HidePresent();
     }
 

@@ -94,7 +94,7 @@ public class ReviewScreen : BaseScreen, ILockableScreen
 		Invoke("InvokedGoToNextScreen", 1f);
 		if (bossScreen != null)
 		{
-			PlayerData.SaveData<PlayerData.PlayerLevelData>(bossScreen.BossScreenInfo.PlayerLevelData);
+			PlayerData.SaveData(bossScreen.BossScreenInfo.PlayerLevelData);
 		}
 		if (signsInstanceBasicAnimationHandler == null)
 		{
@@ -166,8 +166,8 @@ public class ReviewScreen : BaseScreen, ILockableScreen
 		{
 			// Each label starts 0.1s after the one before it, so i = 2 starts at 0.2s, and moves
 			// 150 units along its own up axis.
-			whatDoYouThink[i].DOScale(Vector2.one, 0.5f).SetDelay(0.1f * (float)i).SetEase(Ease.OutElastic);
-			whatDoYouThink[i].DOAnchorPos(whatDoYouThink[i].anchoredPosition + (Vector2)whatDoYouThink[i].up * 150f, 0.5f).SetDelay(0.1f * (float)i).SetEase(Ease.OutCirc);
+			whatDoYouThink[i].DOScale(Vector2.one, 0.5f).SetDelay(0.1f * i).SetEase(Ease.OutElastic);
+			whatDoYouThink[i].DOAnchorPos(whatDoYouThink[i].anchoredPosition + (Vector2)whatDoYouThink[i].up * 150f, 0.5f).SetDelay(0.1f * i).SetEase(Ease.OutCirc);
 		}
 	}
 
@@ -176,11 +176,11 @@ public class ReviewScreen : BaseScreen, ILockableScreen
 		youRockHolder.DOPunchAnchorPos(new Vector2(100f, 25f), 1f, 10, 1f, false);
 		for (int i = 0; i < youRock.Length; i++)
 		{
-			youRock[i].DOScale(Vector2.one, 0.5f).SetDelay(0.1f * (float)i).SetEase(Ease.OutElastic);
-			youRock[i].DOAnchorPos(youRock[i].anchoredPosition + (Vector2)youRock[i].up * 150f, 0.5f).SetDelay(0.1f * (float)i).SetEase(Ease.OutCirc);
+			youRock[i].DOScale(Vector2.one, 0.5f).SetDelay(0.1f * i).SetEase(Ease.OutElastic);
+			youRock[i].DOAnchorPos(youRock[i].anchoredPosition + (Vector2)youRock[i].up * 150f, 0.5f).SetDelay(0.1f * i).SetEase(Ease.OutCirc);
 			// The shrink starts one second after that label's pop begins, so i = 1 pops at 0.1s
 			// and shrinks at 1.1s, staying fully shown for about half a second.
-			youRock[i].DOScale(Vector2.zero, 0.3f).SetDelay(1f + 0.1f * (float)i).SetEase(Ease.InOutBack)
+			youRock[i].DOScale(Vector2.zero, 0.3f).SetDelay(1f + 0.1f * i).SetEase(Ease.InOutBack)
 				.OnComplete(delegate
 				{
 				});
@@ -204,7 +204,7 @@ public class ReviewScreen : BaseScreen, ILockableScreen
 
 	private void EnterGirl()
 	{
-		reviewGirlInstance = Instantiate(reviewGirl, base.gameObject.transform, true) as GameObject;
+		reviewGirlInstance = Instantiate(reviewGirl, gameObject.transform, true);
 		reviewGirlInstanceBasicAnimationHandler = reviewGirlInstance.GetComponent<BasicAnimationHandler>();
 		// This handler chains the girl's animations from enter to point to loop.
 		reviewGirlInstanceBasicAnimationHandler.OnAnimationFinished += ReviewGirl_OnAnimationFinished;
@@ -240,7 +240,7 @@ public class ReviewScreen : BaseScreen, ILockableScreen
 		// shrinks the gift away.
 		gift.DOScale(new Vector2(1.5f, 0.7f), 0.2f).OnComplete(delegate
 		{
-			GameObject giftParticle = Instantiate(particleHolder, base.gameObject.transform, true) as GameObject;
+			GameObject giftParticle = Instantiate(particleHolder, gameObject.transform, true);
 			giftParticle.transform.position = gift.position;
 			giftParticle.transform.GetChild(0).GetComponent<ParticleSystem>().Play();
 			SpawnManager.instance.SpawnEnergyReward(0, 1);
@@ -263,7 +263,7 @@ public class ReviewScreen : BaseScreen, ILockableScreen
 
 	private void SignAndGirlAnimation()
 	{
-		signsInstance = Instantiate(signs, base.gameObject.transform, true) as GameObject;
+		signsInstance = Instantiate(signs, gameObject.transform, true);
 		signsInstanceBasicAnimationHandler = signsInstance.GetComponent<BasicAnimationHandler>();
 		signsInstanceBasicAnimationHandler.OnAnimationFinished += Signs_OnAnimationFinished;
 		signsInstanceBasicAnimationHandler.OnInstantiated();

@@ -125,7 +125,7 @@ public class TutorialScreen1 : BaseScreen {
 
         Invoke("test", 0.2f);
         Invoke("YoBroPartIntro", 2f);
-        GameManager.OnBeatResult += GameManager_OnBeatResult; ;
+        GameManager.OnBeatResult += GameManager_OnBeatResult;
         NoteCircle.OnLifeLossTutorial += Combofail;
         ValranorBehaviour.OnLifeLossTutorial += Combofail;
 
@@ -361,7 +361,7 @@ public class TutorialScreen1 : BaseScreen {
                     GameManager.isBumpResultActive = true;
                 }
 
-                GameObject noteCircleClone = Instantiate(noteCircle, transform, false) as GameObject;
+                GameObject noteCircleClone = Instantiate(noteCircle, transform, false);
                 noteCircleClone.transform.SetAsFirstSibling();
                 noteCircleClone.GetComponent<NoteCircle>().OnGo(timeBetweenBeat, totalBeats);
                 spawncircleLoaded = false;
@@ -370,7 +370,7 @@ public class TutorialScreen1 : BaseScreen {
 
         if (spawncircleLoaded2) {
             spawncircleLoaded2 = false;
-            GameObject noteCircleClone = Instantiate(noteCircle, transform, false) as GameObject;
+            GameObject noteCircleClone = Instantiate(noteCircle, transform, false);
             noteCircleClone.transform.SetAsFirstSibling();
             noteCircleClone.GetComponent<NoteCircle>().OnGo(timeBetweenBeat, totalBeats);
             float noteCircleClonePosX = 0 + (style * ((100 / (speedup * 0.85f)) + 125) * Mathf.Cos((90 * speedup) * totalBeats * Mathf.PI / 180));
@@ -1082,7 +1082,7 @@ public class TutorialScreen1 : BaseScreen {
 
         loopIndex = loopIndex + 1;
         totalBeats = totalBeats + 1;
-        GameObject noteCircleClone = Instantiate(noteCircle, transform, false) as GameObject;
+        GameObject noteCircleClone = Instantiate(noteCircle, transform, false);
         noteCircleClone.transform.SetAsFirstSibling();
         noteCircleClone.GetComponent<NoteCircle>().OnGo(timeBetweenBeat, totalBeats);
         noteCircleClone.transform.localPosition = new Vector3(noteCircleClone.transform.localPosition.x - 590 + (230 * loopIndex), noteCircleClone.transform.localPosition.y - 140, 0);

@@ -79,7 +79,6 @@ namespace SYBEFEN.Ads
                 Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.DidFinish)
                     .SetDidClick(args.WasCallToActionClicked)
                     .SetDidComplete(args.IsCompletedView));
-                return;
             });
         }
 
@@ -88,7 +87,6 @@ namespace SYBEFEN.Ads
             RunOnAppThread(() =>
             {
                 Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.DidShow));
-                return;
             });
         }
 
@@ -101,7 +99,6 @@ namespace SYBEFEN.Ads
             RunOnAppThread(() =>
             {
                 Notify(new AdResponse.AdResponseBuilder(adFormat, AdResponse.AdResponseType.DidCache));
-                return;
             });
         }
         private void RunOnAppThread(Action action)

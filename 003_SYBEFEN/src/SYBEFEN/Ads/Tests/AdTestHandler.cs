@@ -57,7 +57,7 @@ namespace SYBEFEN.Ads.Tests
             // Only the tests in the list at this moment get the completion handler; tests added
             // later would not advance the sequence.
             foreach (var adTest in adTests)
-                adTest.OnTestCompleted += new Action(RunNextAdProviderTest);
+                adTest.OnTestCompleted += RunNextAdProviderTest;
         }
 
         /// <summary>
