@@ -32,7 +32,7 @@ public class BackgroundColorSwitcher : MonoBehaviour
 
         colorCircles = new ObjectPool<GameObject>(() =>
         {
-            GameObject go = Instantiate(circle, this.transform, false) as GameObject;
+            GameObject go = Instantiate(circle, this.transform, false);
             // Each pooled circle sorts on its own canvas in the "BG" layer.
             go.GetComponent<Canvas>().overrideSorting = true;
             go.GetComponent<Canvas>().sortingLayerName = "BG";
@@ -73,11 +73,11 @@ public class BackgroundColorSwitcher : MonoBehaviour
             // The background is switched only after the circle covers the screen, which hides the
             // swap.
             camera.backgroundColor = go.GetComponent<SetRandomStartingColor>().chosenColor;
-            RecycleLine(go);
+            RecycleCircle(go);
         });
     }
 
-    public void RecycleLine(GameObject colorCircle)
+    public void RecycleCircle(GameObject colorCircle)
     {
         colorCircle.gameObject.SetActive(false);
         colorCircles.ReturnObject(colorCircle);

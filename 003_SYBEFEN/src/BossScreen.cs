@@ -220,11 +220,11 @@ public class BossScreen : BaseScreen, ILockableScreen
             }
 
 
-            SpriteRenderer[] images2 = boss.GetComponentsInChildren<SpriteRenderer>();
+            SpriteRenderer[] spriteRenderers = boss.GetComponentsInChildren<SpriteRenderer>();
 
-            foreach (SpriteRenderer img in images2)
+            foreach (SpriteRenderer spriteRenderer in spriteRenderers)
             {
-                img.DOColor(new Color(color.r, color.g, color.b, img.color.a), duration);
+                spriteRenderer.DOColor(new Color(color.r, color.g, color.b, spriteRenderer.color.a), duration);
             }
         }
     }

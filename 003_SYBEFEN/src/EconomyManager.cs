@@ -103,29 +103,29 @@ public class EconomyManager : MonoBehaviour {
 
     private void SpawnRandomReward(int position, int forcedType)
     {
-        int rew = UnityEngine.Random.Range(0, 4);
-        int rew2 = UnityEngine.Random.Range(1, 3);
+        int rewardType = UnityEngine.Random.Range(0, 4);
+        int extraCandy = UnityEngine.Random.Range(1, 3);
 
         if(forcedType != -1)
         {
-            rew = forcedType;
+            rewardType = forcedType;
         }
 
 
         //type 0, give energy by forcing a present to spawn
-        if(rew == 0)
+        if(rewardType == 0)
         {
             SpawnManager.instance.SpawnEnergyReward(position, 1);
         }
         //type 1, give groove by forcing a present to spawn
-        else if(rew == 1)
+        else if(rewardType == 1)
         {
             SpawnManager.instance.SpawnGrooveReward(position, 1);
         }
         //type 2 and 3, give candy
-        else if(rew >= 2)
+        else if(rewardType >= 2)
         {
-            SpawnManager.instance.SpawnCandyReward(position, UnityEngine.Random.Range(0, 4)  + rew2);
+            SpawnManager.instance.SpawnCandyReward(position, UnityEngine.Random.Range(0, 4)  + extraCandy);
         }
     }
 	
@@ -139,9 +139,9 @@ public class EconomyManager : MonoBehaviour {
             {
                 Instance.storeManager.GiveItem("se.sybefen.valranor.starter_pack_1", 1);
 
-                GiveEnergy(5);
-                GiveGroove(5);
-                GivePresent(1);
+                GiveEnergy(ValranorStoreAssets.STARTER_PACK_1_ENERGY_CURRENCY_AMOUNT);
+                GiveGroove(ValranorStoreAssets.STARTER_PACK_1_GROOVE_CURRENCY_AMOUNT);
+                GivePresent(ValranorStoreAssets.STARTER_PACK_1_PRESENT_CURRENCY_AMOUNT);
             }
 			else
 			{
@@ -286,12 +286,12 @@ public class EconomyManager : MonoBehaviour {
 
     public void ShowEnergyPopup()
 	{
-		energyPopupInstance = Instantiate(energyPopup, spawnParent, true) as PopupBehaviour;
+		energyPopupInstance = Instantiate(energyPopup, spawnParent, true);
 		energyPopupInstance.EnterPopup();
 	}
 
     public void ShowGroovePopup() {
-        groovePopupInstance = Instantiate(groovePopup, spawnParent, true) as PopupBehaviour;
+        groovePopupInstance = Instantiate(groovePopup, spawnParent, true);
 		groovePopupInstance.EnterPopup();
 	}
 

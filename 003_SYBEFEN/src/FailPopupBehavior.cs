@@ -79,9 +79,9 @@ public class FailPopupBehavior : MonoBehaviour
 
 	private void OnEnable()
 	{
-		bool disableContinueWithAdButton = ValranorAdManager.AdManager.IsCached<SYBEFEN.Ads.VideoAdFormat>() == false;
-		bool enableContinueWithAdButton = GameManager.hasContinuedWithAd || disableContinueWithAdButton;
+		bool noAdCached = ValranorAdManager.AdManager.IsCached<SYBEFEN.Ads.VideoAdFormat>() == false;
+		bool disableContinueWithAdButton = GameManager.hasContinuedWithAd || noAdCached;
 
-        SetContinueAdState(enableContinueWithAdButton);
+        SetContinueAdState(disableContinueWithAdButton);
 	}
 }

@@ -8,7 +8,7 @@ public class FailText : MonoBehaviour
     private RectTransform failrecttrans;
 
     // Reference to the RawImage of failedText
-    RawImage failcolor;
+    RawImage failImage;
 
     //Sound
     AudioSource audioSource;
@@ -18,7 +18,7 @@ public class FailText : MonoBehaviour
     {
         GameManager.OnGameFailed += GameManager_OnGameFailed;
         failrecttrans = GetComponent<RectTransform>();
-        failcolor = GetComponent<RawImage>();
+        failImage = GetComponent<RawImage>();
         audioSource = GetComponent<AudioSource>();
     }
 
@@ -51,7 +51,7 @@ public class FailText : MonoBehaviour
         failrecttrans.localScale = new Vector3(10, 10, 10);
         failrecttrans.localRotation = Quaternion.Euler(0, 0, 180);
 
-        failcolor.color = new Vector4(failcolor.color.r, failcolor.color.g, failcolor.color.b, 1);
+        failImage.color = new Vector4(failImage.color.r, failImage.color.g, failImage.color.b, 1);
         
 
         //DG TweenSequence assigned variable.
@@ -68,7 +68,7 @@ public class FailText : MonoBehaviour
         failScale2 = DOTween.To(() => failrecttrans.localScale, v => failrecttrans.localScale = v, new Vector3(10, 10, 10), 0.6f).SetEase(Ease.InBack);
         failRotation2 = failrecttrans.DORotate(new Vector3(0, 0, 180), 0.6f).SetEase(Ease.InBack);
 
-        failFadeout = DOTween.ToAlpha(() => failcolor.color, v => failcolor.color = v, 0, 0.1f);
+        failFadeout = DOTween.ToAlpha(() => failImage.color, v => failImage.color = v, 0, 0.1f);
 
         failTextTween.Append(failScale1).Join(failRotation1).AppendInterval(0.5f).Append(failScale2).Join(failRotation2).Insert(1.5f, failFadeout).AppendCallback(() =>
         {

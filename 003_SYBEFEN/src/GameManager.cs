@@ -78,8 +78,7 @@ public class GameManager : MonoBehaviour
 
         noteCircles = new SYBEFEN.Core.ObjectPool<NoteCircle>(() =>
             {
-                NoteCircle bz = Instantiate(noteCircle, noteHolder.transform, false) as NoteCircle;
-                return bz;
+                return Instantiate(noteCircle, noteHolder.transform, false);
             });
 
         lineBehaviours = new SYBEFEN.Core.ObjectPool<LineBehaviour>(() => Instantiate(lineBehaviour));
@@ -224,11 +223,11 @@ public class GameManager : MonoBehaviour
             return TutorialScreen1.timeBetweenBeat;
         }
 
-        float time = currentBossScreenInformation.MusicBPM / 60f;
+        float beatsPerSecond = currentBossScreenInformation.MusicBPM / 60f;
 
-        if (time != 0)
+        if (beatsPerSecond != 0)
         {
-            return 1 / time;
+            return 1 / beatsPerSecond;
         }
         else
         {
@@ -351,11 +350,11 @@ public class GameManager : MonoBehaviour
             RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
             if (hit.collider != null)
             {
-                NoteCircle NC = hit.collider.transform.parent.GetComponent<NoteCircle>();
+                NoteCircle hitCircle = hit.collider.transform.parent.GetComponent<NoteCircle>();
 
-                if (NC != null && !NC.clicked)
+                if (hitCircle != null && !hitCircle.clicked)
                 {
-                    NC.Clicked();
+                    hitCircle.Clicked();
                 }
             }
         }
@@ -457,9 +456,9 @@ public class GameManager : MonoBehaviour
         FailPopupHolder.SetActive(true);
         graphicRaycasterOfCanvas.enabled = true;
 
-        int result = (int)Mathf.Round(Mathf.Pow(2f, continues));
+        int cost = (int)Mathf.Round(Mathf.Pow(2f, continues));
 
-        continueCostLabel.text = "-" + result.ToString();
+        continueCostLabel.text = "-" + cost.ToString();
 
         UIStateManager.instance.BroModeFailState();
     }
@@ -504,13 +503,13 @@ public class GameManager : MonoBehaviour
 
     void SpawnBossTarget(Note note, int noteCount, int beatsDone)
     {
-        NoteCircle bz = noteCircles.GetObject();
-        bz.gameObject.SetActive(true);
+        NoteCircle bossTarget = noteCircles.GetObject();
+        bossTarget.gameObject.SetActive(true);
 
-        bz.ResetObject();
+        bossTarget.ResetObject();
         
-        bz.transform.SetAsFirstSibling();
-        bz.transform.position = new Vector3(note.xPosition, note.yPosition, beatsDone * .1f);
+        bossTarget.transform.SetAsFirstSibling();
+        bossTarget.transform.position = new Vector3(note.xPosition, note.yPosition, beatsDone * .1f);
 
         if (lastSpawnedNote != null)
         {
@@ -518,20 +517,20 @@ public class GameManager : MonoBehaviour
 
             line.gameObject.SetActive(true);
 
-            line.DrawLine(noteHolder, bz.transform.localPosition, lastSpawnedNote.transform.localPosition);
+            line.DrawLine(noteHolder, bossTarget.transform.localPosition, lastSpawnedNote.transform.localPosition);
 
             lastSpawnedNote.GetComponent<NoteCircle>().SetAttachedLine(line.gameObject);
         }
 
-        bz.OnGo(note.CountdownTime, beatsDone);
+        bossTarget.OnGo(note.CountdownTime, beatsDone);
 
         if (noteCount == 0)
         {
-            bz.lastBeat = true;
+            bossTarget.lastBeat = true;
             Invoke("Finish", 2f);
         }
 
-        lastSpawnedNote = bz.gameObject;
+        lastSpawnedNote = bossTarget.gameObject;
     }
 
     public void RemoveBossTargets(NoteCircle noteCircle)
@@ -617,23 +616,23 @@ public class GameManager : MonoBehaviour
 
     void SpawnRandomReward(int position, int forcedType)
     {
-        int result = UnityEngine.Random.Range(0, 5);
+        int rewardType = UnityEngine.Random.Range(0, 5);
         int additional = UnityEngine.Random.Range(1, 3);
 
         if(forcedType != -1)
         {
-            result = forcedType;
+            rewardType = forcedType;
         }
 
-        if (result == 0)
+        if (rewardType == 0)
         {
             SpawnManager.instance.SpawnEnergyReward(position, 1);
         }
-        else if (result == 1)
+        else if (rewardType == 1)
         {
             SpawnManager.instance.SpawnGrooveReward(position, 1);
         }
-        else if (result >= 2)
+        else if (rewardType >= 2)
         {
             SpawnManager.instance.SpawnCandyReward(position, (UnityEngine.Random.Range(0, ScreenManager.GetCurrentScreenIndex()) + additional) * CandyValueGainAdjuster);
         }

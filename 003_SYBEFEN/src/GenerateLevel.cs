@@ -26,10 +26,10 @@ public class GenerateLevel : MonoBehaviour
         beatsDone = 0;
     }
 
-    public void PageSwitch(int p)
+    public void PageSwitch(int page)
     {
         audioSource.Stop();
-        audioSource.clip = StartLoopMusic[p];
+        audioSource.clip = StartLoopMusic[page];
         audioSource.loop = true;
         audioSource.Play();
 
@@ -65,7 +65,7 @@ public class GenerateLevel : MonoBehaviour
 
     public void SpawnBossTarget(Note note, int noteCount)
     {
-        GameObject go = Instantiate(tempGO, noteHolder.transform, false) as GameObject;
+        GameObject go = Instantiate(tempGO, noteHolder.transform, false);
 
         go.transform.SetAsFirstSibling();
         go.transform.position = new Vector2(note.xPosition, note.yPosition);

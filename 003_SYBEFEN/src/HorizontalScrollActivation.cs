@@ -13,9 +13,9 @@ public class HorizontalScrollActivation : MonoBehaviour {
         UIStateManager.OnStateChange -= StateChanged;
     }
 
-    void StateChanged (State s)
+    void StateChanged (State state)
     {
-        if (s != State.InMenu)
+        if (state != State.InMenu)
         {
             scrollRect.enabled = false;
         }

@@ -37,7 +37,7 @@ public class LifeLine : MonoBehaviour
 
     //starts the vibration method when the game start; ensures that vibration 
     //rate is at a beat-matched tempo
-    private void GameManager_OnGameStart(int waste)  
+    private void GameManager_OnGameStart(int noteCount)  
     {   
         timeBetweenBeats = GameManager.instance.GetTimeBetweenBeats();
         CancelInvoke("Vibrate");

@@ -185,9 +185,9 @@ public class ProgressbarBehaviour : MonoBehaviour
         }
     }
 
-    void AddScore(int s)
+    void AddScore(int result)
     {
-        score += (s * 100) + combo;
+        score += (result * 100) + combo;
 
         scoreText.text = score.ToString();
         DOTween.Kill("scoretextpunch", true);

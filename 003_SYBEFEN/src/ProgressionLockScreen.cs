@@ -46,7 +46,7 @@ public class ProgressionLockScreen : BaseScreen, ILockableScreen {
 
   private void Awake()
   {
-    ValranorSocialManager.OnConnected += ValranorFacebookManager_OnConnected;
+    ValranorSocialManager.OnConnected += ValranorSocialManager_OnConnected;
     EconomyManager.Instance.OnInitialized += Instance_OnInitialized;
     EconomyManager.Instance.OnPaywallPurchasedUnlocked += Instance_OnPaywallPurchasedUnlocked;
 
@@ -81,7 +81,7 @@ public class ProgressionLockScreen : BaseScreen, ILockableScreen {
   {
   }
 
-  private void ValranorFacebookManager_OnConnected()
+  private void ValranorSocialManager_OnConnected()
   {
     SetCorrectFacebookAlternativeLayout();
   }
@@ -334,8 +334,7 @@ public class ProgressionLockScreen : BaseScreen, ILockableScreen {
       bgBoss1.DOScale(new Vector3(1, 0.8f), 0.7f).SetEase(Ease.InBack).SetDelay(2.9f);
       bgBoss1.DOAnchorPos(bgBoss1.anchoredPosition + new Vector2(150, -50), 0.4f).SetDelay(3).SetEase(Ease.InBack).OnComplete(() =>
         {
-          int i = Random.Range(3, 7);
-          InvokedBackgroundBosses(i);
+          InvokedBackgroundBosses(Random.Range(3, 7));
         });
     });
     //end of bgBoss1
@@ -367,7 +366,7 @@ public class ProgressionLockScreen : BaseScreen, ILockableScreen {
   private void OnDestroy()
   {
     KillTweens();
-    ValranorSocialManager.OnConnected -= ValranorFacebookManager_OnConnected;
+    ValranorSocialManager.OnConnected -= ValranorSocialManager_OnConnected;
     EconomyManager.Instance.OnInitialized -= Instance_OnInitialized;
     EconomyManager.Instance.OnPaywallPurchasedUnlocked -= Instance_OnPaywallPurchasedUnlocked;
   }

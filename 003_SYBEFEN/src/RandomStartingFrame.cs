@@ -48,10 +48,10 @@ public class RandomStartingFrame : MonoBehaviour
 		img.SetNativeSize();
 	}
 
-	public void SetFrame(int x)
+	public void SetFrame(int index)
 	{
 		// -1 hides the whole object. Other values must be valid indices into frame.
-		if (x == -1)
+		if (index == -1)
 		{
 			img.gameObject.SetActive(false);
 		}
@@ -59,7 +59,7 @@ public class RandomStartingFrame : MonoBehaviour
 		{
 			img.gameObject.SetActive(true);
 			img.enabled = true;
-			img.texture = frame[x];
+			img.texture = frame[index];
 		}
 
 		img.SetNativeSize();

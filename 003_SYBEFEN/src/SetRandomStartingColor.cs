@@ -13,7 +13,7 @@ public class SetRandomStartingColor : MonoBehaviour
 	Color[] colors;
     public Color chosenColor;
 
-    RawImage _color;
+    RawImage image;
 
     [SerializeField]
 	RandomType randomType;
@@ -26,7 +26,7 @@ public class SetRandomStartingColor : MonoBehaviour
 
     void Awake()
     {
-        _color = GetComponent<RawImage>();
+        image = GetComponent<RawImage>();
     }
 
     public void SetColor(int index)
@@ -34,7 +34,7 @@ public class SetRandomStartingColor : MonoBehaviour
         // Wraps the index, so for example 7 with 5 colours gives colors[2]. A negative index or an
         // empty palette would fail here.
         chosenColor = colors[index % colors.Length];
-        _color.color = chosenColor;
+        image.color = chosenColor;
     }
 
     public void SetRandomColor(int lastColor)
@@ -58,12 +58,12 @@ public class SetRandomStartingColor : MonoBehaviour
                 {
                     // Green is always raised by 0.05–0.07, while red and blue shift by up to
                     // ±0.05.
-                    _color.color = colors[rnd] + new Color(UnityEngine.Random.Range(-0.05f, 0.05f), UnityEngine.Random.Range(0.05f, 0.07f), UnityEngine.Random.Range(-0.05f, 0.05f));
+                    image.color = colors[rnd] + new Color(UnityEngine.Random.Range(-0.05f, 0.05f), UnityEngine.Random.Range(0.05f, 0.07f), UnityEngine.Random.Range(-0.05f, 0.05f));
                 }
                 break;
 
             case RandomType.Incremental:
-                _color.color = colors[lastColor % colors.Length];
+                image.color = colors[lastColor % colors.Length];
                 break;
         }
     }

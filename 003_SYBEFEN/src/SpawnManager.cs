@@ -46,7 +46,7 @@ public class SpawnManager : MonoBehaviour
 
     public void SpawnGrooveReward(int pIndex, int rewardCount)
     {
-        GameObject reward = Instantiate(GrooveReward, canvas, false) as GameObject;
+        GameObject reward = Instantiate(GrooveReward, canvas, false);
         reward.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         reward.GetComponent<RewardBehaviour>().reward = rewardCount;
         reward.GetComponent<RewardBehaviour>().AnimateToRewardPosition(pIndex);
@@ -54,7 +54,7 @@ public class SpawnManager : MonoBehaviour
 
     public void SpawnEnergyReward(int pIndex, int rewardCount)
     {
-        GameObject reward = Instantiate(EnergyReward, canvas, false) as GameObject;
+        GameObject reward = Instantiate(EnergyReward, canvas, false);
         reward.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         reward.GetComponent<RewardBehaviour>().reward = rewardCount;
         reward.GetComponent<RewardBehaviour>().AnimateToRewardPosition(pIndex);
@@ -62,7 +62,7 @@ public class SpawnManager : MonoBehaviour
 
     public void SpawnCandyReward(int pIndex, int rewardCount)
     {
-        GameObject reward = Instantiate(CandyReward, canvas, false) as GameObject;
+        GameObject reward = Instantiate(CandyReward, canvas, false);
         reward.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         reward.GetComponent<RewardBehaviour>().reward = rewardCount;
         reward.GetComponent<RewardBehaviour>().AnimateToRewardPosition(pIndex);
@@ -70,7 +70,7 @@ public class SpawnManager : MonoBehaviour
 
     public void SpawnSpecial(int i)
     {
-        GameObject special = Instantiate(specials, BossmodeSpawners[1].transform, false) as GameObject;
+        GameObject special = Instantiate(specials, BossmodeSpawners[1].transform, false);
         SpecialBehaviour sb = special.GetComponent<SpecialBehaviour>();
         sb.SetFrame(i);
         sb.specialIndex = i;
@@ -82,23 +82,23 @@ public class SpawnManager : MonoBehaviour
 
     public ValranorBehaviour SpawnValranor(int _beatsDone, int broType)
     {
-        int n = -1;
+        int spawnerIndex = -1;
         if (BromodeSpawners.Length > 1)
         {
             do
             {
-                n = UnityEngine.Random.Range(0, BromodeSpawners.Length);
+                spawnerIndex = UnityEngine.Random.Range(0, BromodeSpawners.Length);
             }
-            while (lastSpawnIndex == n);
+            while (lastSpawnIndex == spawnerIndex);
         }
 
         int previousSpawnIndex = lastSpawnIndex;
-        lastSpawnIndex = n;
+        lastSpawnIndex = spawnerIndex;
 
-        float height = BromodeSpawners[n].GetComponent<RectTransform>().rect.height;
-        float width = BromodeSpawners[n].GetComponent<RectTransform>().rect.width;
+        float height = BromodeSpawners[spawnerIndex].GetComponent<RectTransform>().rect.height;
+        float width = BromodeSpawners[spawnerIndex].GetComponent<RectTransform>().rect.width;
 
-        Vector3 startPos = new Vector3(UnityEngine.Random.Range(-width / 2.0f, width / 2.0f), UnityEngine.Random.Range(-height / 2.0f, height / 2.0f), n);
+        Vector3 startPos = new Vector3(UnityEngine.Random.Range(-width / 2.0f, width / 2.0f), UnityEngine.Random.Range(-height / 2.0f, height / 2.0f), spawnerIndex);
 
         ValranorBehaviour valranorBehaviour = valranors.GetObject();
         valranorBehaviour.gameObject.SetActive(true);
@@ -113,32 +113,32 @@ public class SpawnManager : MonoBehaviour
             if (TutorialScreen1.isFirstEverValranor)
             {
                 startPos = new Vector3(300, 0);
-                n = 2;
+                spawnerIndex = 2;
             }
-            else if (n == 1)
+            else if (spawnerIndex == 1)
             {
                 //set to close to player
                 if(previousSpawnIndex == 2)
                 {
-                    n = 0;
+                    spawnerIndex = 0;
                     lastSpawnIndex = 0;
                 }
                 else
                 {
-                    n = 2;
+                    spawnerIndex = 2;
                     lastSpawnIndex = 2;
                 }
 
-                height = BromodeSpawners[n].GetComponent<RectTransform>().rect.height;
-                width = BromodeSpawners[n].GetComponent<RectTransform>().rect.width;
+                height = BromodeSpawners[spawnerIndex].GetComponent<RectTransform>().rect.height;
+                width = BromodeSpawners[spawnerIndex].GetComponent<RectTransform>().rect.width;
 
-                startPos = new Vector3(UnityEngine.Random.Range(-width / 2.0f, width / 2.0f), UnityEngine.Random.Range(-height / 2.0f, height / 2.0f), n);
+                startPos = new Vector3(UnityEngine.Random.Range(-width / 2.0f, width / 2.0f), UnityEngine.Random.Range(-height / 2.0f, height / 2.0f), spawnerIndex);
             }
         }
 
-        valranorBehaviour.transform.SetParent(BromodeSpawners[n].transform, true);
+        valranorBehaviour.transform.SetParent(BromodeSpawners[spawnerIndex].transform, true);
         valranorBehaviour.transform.localScale = Vector2.one;
-        Vector3 position = BromodeSpawners[n].transform.position;
+        Vector3 position = BromodeSpawners[spawnerIndex].transform.position;
         position += new Vector3(startPos.x, startPos.y,0f);
         valranorBehaviour.transform.localPosition = position;
 
@@ -162,35 +162,35 @@ public class SpawnManager : MonoBehaviour
 
     public void SpawnBossfist()
     {
-        int n = -1;
+        int spawnerIndex = -1;
         if (BossmodeSpawners.Length > 1)
         {
             do
             {
-                n = UnityEngine.Random.Range(0, BossmodeSpawners.Length);
+                spawnerIndex = UnityEngine.Random.Range(0, BossmodeSpawners.Length);
             }
-            while (lastSpawnIndex == n);
+            while (lastSpawnIndex == spawnerIndex);
         }
 
-        lastSpawnIndex = n;
+        lastSpawnIndex = spawnerIndex;
 
-        float height = BossmodeSpawners[n].GetComponent<RectTransform>().rect.height;
-        float width = BossmodeSpawners[n].GetComponent<RectTransform>().rect.width;
+        float height = BossmodeSpawners[spawnerIndex].GetComponent<RectTransform>().rect.height;
+        float width = BossmodeSpawners[spawnerIndex].GetComponent<RectTransform>().rect.width;
 
-        Vector3 startPos = new Vector3(UnityEngine.Random.Range(-width / 2.0f, width / 2.0f), UnityEngine.Random.Range(-height / 2.0f, height / 2.0f), n);
+        Vector3 startPos = new Vector3(UnityEngine.Random.Range(-width / 2.0f, width / 2.0f), UnityEngine.Random.Range(-height / 2.0f, height / 2.0f), spawnerIndex);
 
         ValranorBehaviour valranorBehaviour = valranors.GetObject();
         valranorBehaviour.gameObject.SetActive(true);
         valranorBehaviour.ResetObject();
-        valranorBehaviour.transform.SetParent(BossmodeSpawners[n].transform, true);
+        valranorBehaviour.transform.SetParent(BossmodeSpawners[spawnerIndex].transform, true);
         valranorBehaviour.transform.localScale = Vector2.one;
-        Vector3 position = BossmodeSpawners[n].transform.position;
+        Vector3 position = BossmodeSpawners[spawnerIndex].transform.position;
         position += new Vector3(startPos.x, startPos.y, 0f);
         valranorBehaviour.transform.localPosition = position;
         valranorBehaviour.name = "BossFist";
         valranorBehaviour.transform.GetChild(0).tag = "BossFist";
         valranorBehaviour.transform.tag = "BossFist";
-        valranorBehaviour.GetComponent<ValranorBehaviour>().spawnerIndex = n;
+        valranorBehaviour.GetComponent<ValranorBehaviour>().spawnerIndex = spawnerIndex;
         valranorBehaviour.GetComponent<ValranorBehaviour>().OnSpawned();
 
         RandomStartingFrame[] randoms = valranorBehaviour.GetComponentsInChildren<RandomStartingFrame>();
@@ -225,16 +225,16 @@ public class SpawnManager : MonoBehaviour
 
 
 
-        GameObject temp = null;
+        GameObject targetValranor = null;
         if (SpawnedValraNors.Count > 0) // play the game normally
         {
-            temp = SpawnedValraNors.Peek();
+            targetValranor = SpawnedValraNors.Peek();
             BroModeManager.LatestValraNor = null;
 
-            ValranorBehaviour bfb = temp.GetComponent<ValranorBehaviour>();
-            valranorBehaviour.transform.SetParent(temp.transform.parent, true);
+            ValranorBehaviour targetBehaviour = targetValranor.GetComponent<ValranorBehaviour>();
+            valranorBehaviour.transform.SetParent(targetValranor.transform.parent, true);
             valranorBehaviour.transform.localScale = Vector2.one;
-            valranorBehaviour.transform.position = new Vector3(-bfb.startingPosition.x, -bfb.startingPosition.y, bfb.startingPosition.z);
+            valranorBehaviour.transform.position = new Vector3(-targetBehaviour.startingPosition.x, -targetBehaviour.startingPosition.y, targetBehaviour.startingPosition.z);
         }
         else // Early fail 
         {

@@ -77,8 +77,8 @@ public class SpecialBehaviour : MonoBehaviour
         GameManager.instance.specialsInTheAir--;
 
 
-        RectTransform yeah = Instantiate(Yeah, transform.root, false) as RectTransform;
-        RectTransform beam = Instantiate(Beam, transform.root, false) as RectTransform;
+        RectTransform yeah = Instantiate(Yeah, transform.root, false);
+        RectTransform beam = Instantiate(Beam, transform.root, false);
         beam.SetAsFirstSibling();
 
         yeah.localScale = new Vector3(0, 0, 0);
@@ -131,7 +131,7 @@ public class SpecialBehaviour : MonoBehaviour
 
     private void Coins()
     {
-        RectTransform coin = Instantiate(coins, transform.root, false) as RectTransform;
+        RectTransform coin = Instantiate(coins, transform.root, false);
         coin.localScale = new Vector3(4, 4, 4);
         coin.Rotate(new Vector3(0f, 0f, UnityEngine.Random.Range(-90f, -270f)));
 
@@ -152,11 +152,11 @@ public class SpecialBehaviour : MonoBehaviour
             });
     }
 
-    private void Confetti(string a)
+    private void Confetti(string shape)
     {
-        if (a == "circle")
+        if (shape == "circle")
         {
-            RectTransform circle = Instantiate(Confetti_Circle, transform.root, false) as RectTransform;
+            RectTransform circle = Instantiate(Confetti_Circle, transform.root, false);
             circle.GetComponent<SetRandomStartingColor>().SetRandomColor(0);
 
             circle.DOAnchorPos(new Vector2(getRandomPos(500, 1000), getRandomPos(500, 1000)), UnityEngine.Random.Range(0.5f, 1f));
@@ -167,9 +167,9 @@ public class SpecialBehaviour : MonoBehaviour
                 });
         }
 
-        if (a == "triangle")
+        if (shape == "triangle")
         {
-            RectTransform triangle = Instantiate(Confetti_Triangle, transform.root, false) as RectTransform;
+            RectTransform triangle = Instantiate(Confetti_Triangle, transform.root, false);
             triangle.GetComponent<SetRandomStartingColor>().SetRandomColor(0);
 
             triangle.DOAnchorPos(new Vector2(getRandomPos(500, 1000), getRandomPos(500, 1000)), UnityEngine.Random.Range(0.5f, 1f));
@@ -180,9 +180,9 @@ public class SpecialBehaviour : MonoBehaviour
                            });
         }
 
-        if (a == "spiral")
+        if (shape == "spiral")
         {
-            RectTransform spiral = Instantiate(Confetti_Spiral, transform.root, false) as RectTransform;
+            RectTransform spiral = Instantiate(Confetti_Spiral, transform.root, false);
             spiral.GetComponent<SetRandomStartingColor>().SetRandomColor(0);
 
             spiral.DOAnchorPos(new Vector2(getRandomPos(500, 1000), getRandomPos(500, 1000)), UnityEngine.Random.Range(0.5f, 1f));
@@ -194,11 +194,11 @@ public class SpecialBehaviour : MonoBehaviour
         }
     }
 
-    private float getRandomPos(float a, float b)
+    private float getRandomPos(float min, float max)
     {
         int rand = UnityEngine.Random.Range(0, 2);
         if (rand == 1)
-            return UnityEngine.Random.Range(-b, -a);
-        return UnityEngine.Random.Range(a, b);
+            return UnityEngine.Random.Range(-max, -min);
+        return UnityEngine.Random.Range(min, max);
     }
 }

@@ -209,13 +209,13 @@ public class TutorialScreen : BaseScreen
     void InvokedInstantiateNoteCircle()
     {
 
-        GameObject g = Instantiate(noteCircle, transform, false) as GameObject;
-        g.transform.SetAsFirstSibling();
-        g.GetComponent<NoteCircle>().OnGo(timeBetweenBeat, totalBeats);
+        GameObject circle = Instantiate(noteCircle, transform, false);
+        circle.transform.SetAsFirstSibling();
+        circle.GetComponent<NoteCircle>().OnGo(timeBetweenBeat, totalBeats);
         float start_x = 0;
         float x = start_x + 225 * Mathf.Cos(90 * totalBeats * Mathf.PI / 180);
         float y = 250 + 225 * Mathf.Sin(90 * totalBeats * Mathf.PI / 180);
-        g.transform.localPosition = new Vector3(x, y, 0);
+        circle.transform.localPosition = new Vector3(x, y, 0);
     }
 
     void Update()
@@ -355,9 +355,9 @@ public class TutorialScreen : BaseScreen
         }
     }
 
-    void InfoLabelUpdate(string t)
+    void InfoLabelUpdate(string text)
     {
-        timingLabel.text = t;
+        timingLabel.text = text;
         timingLabel.DOKill(true);
         timingLabel.transform.localScale = Vector2.one;
         timingLabel.transform.DOPunchScale(Vector2.one, 0.3f, 10, 1).SetId(timingLabel).OnComplete(()=> { timingLabel.transform.DOScale(Vector2.zero, 0.2f).SetDelay(0.5f); });

@@ -170,7 +170,7 @@ public class ValranorBehaviour : MonoBehaviour
         {
             return false;
         }
-        SpawnManager.SpawnedValraNors = new System.Collections.Generic.Queue<GameObject>(SpawnManager.SpawnedValraNors.Where(a => a != gameObject));
+        SpawnManager.SpawnedValraNors = new System.Collections.Generic.Queue<GameObject>(SpawnManager.SpawnedValraNors.Where(fist => fist != gameObject));
         return true;
     }
 
@@ -182,10 +182,10 @@ public class ValranorBehaviour : MonoBehaviour
 
     private void LookAt(Vector3 lookAtPoint)
     {
-        Vector2 temp = lookAtPoint - transform.position;
-        temp.Normalize();
-        float tempFloat = Mathf.Atan2(temp.y, temp.x) * 57.29578f;
-        transform.localRotation = Quaternion.Euler(0f, 0f, tempFloat - 270);
+        Vector2 direction = lookAtPoint - transform.position;
+        direction.Normalize();
+        float angle = Mathf.Atan2(direction.y, direction.x) * 57.29578f;
+        transform.localRotation = Quaternion.Euler(0f, 0f, angle - 270);
     }
 
     public void HoverUpAndDown()

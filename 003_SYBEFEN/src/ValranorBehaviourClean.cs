@@ -40,10 +40,10 @@ public class ValranorBehaviourClean : MonoBehaviour
 
     public void LookAt(Vector2 lookAtPoint)
     {
-        Vector2 temp = (lookAtPoint - new Vector2(rectTransform.localPosition.x, rectTransform.localPosition.y));
-        temp.Normalize();
-        float tempFloat = Mathf.Atan2(temp.y, temp.x) * 57.29578f;
-        rectTransform.localRotation = Quaternion.Euler(0f, 0f, tempFloat - 270);
+        Vector2 direction = (lookAtPoint - new Vector2(rectTransform.localPosition.x, rectTransform.localPosition.y));
+        direction.Normalize();
+        float angle = Mathf.Atan2(direction.y, direction.x) * 57.29578f;
+        rectTransform.localRotation = Quaternion.Euler(0f, 0f, angle - 270);
     }
 
     public void StartTween()
@@ -56,8 +56,7 @@ public class ValranorBehaviourClean : MonoBehaviour
             rectTransform.DOAnchorPos(endPosition, delay).SetEase(Ease.OutBack);
         }
 
-        Vector2 zeroVector2 = new Vector2(0, 0);
-        rectTransform.DOAnchorPos(zeroVector2, handToCenterDuration).SetEase(Ease.OutElastic).SetDelay(delay)
+        rectTransform.DOAnchorPos(Vector2.zero, handToCenterDuration).SetEase(Ease.OutElastic).SetDelay(delay)
             .OnStart(() =>
             {
             })

@@ -24,11 +24,11 @@ public class ValranorHighscoreManager : MonoBehaviour {
 	{
 		Instance = this;
 
-		string highscoreDict = PlayerPrefs.GetString(LOCAL_HIGHSCORE_KEY);
+		string highscoreJson = PlayerPrefs.GetString(LOCAL_HIGHSCORE_KEY);
 
-		if(highscoreDict != null && highscoreDict != String.Empty && highscoreDict != "null")
+		if(highscoreJson != null && highscoreJson != String.Empty && highscoreJson != "null")
 		{
-			this.cachedUserScoresByLevelId = JsonConvert.DeserializeObject<Dictionary<string, List<HighscoreUser>>>(highscoreDict);
+			this.cachedUserScoresByLevelId = JsonConvert.DeserializeObject<Dictionary<string, List<HighscoreUser>>>(highscoreJson);
 		}
 	}
 

@@ -42,9 +42,9 @@ public class ObjectPool<T> {
     }
 
     public void RemoveObject(T obj) {
-        T[] tmp = objects.ToArray();
+        T[] pooledObjects = objects.ToArray();
         objects.Clear();
-        foreach (T element in tmp) {
+        foreach (T element in pooledObjects) {
             if (!EqualityComparer<T>.Default.Equals(element, obj))
             {
                 objects.Push(element);

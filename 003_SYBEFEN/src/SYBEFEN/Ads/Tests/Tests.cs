@@ -53,13 +53,13 @@ namespace SYBEFEN.Ads.Tests
         {
             Debug.LogError("ABC: Ad Provider Count: " + adProviderForTesting.Count);
 
-            foreach (AdProviderForTesting apft in adProviderForTesting)
+            foreach (AdProviderForTesting entry in adProviderForTesting)
             {
-                if (apft.doTest)
+                if (entry.doTest)
                 {
                     // An enum listed twice with doTest set adds its suite twice, so its tests run
                     // twice.
-                    switch (apft.adProviderForTestingEnum)
+                    switch (entry.adProviderForTestingEnum)
                     {
                         case AdProviderForTesting.AdProviderForTestingEnum.UnityEditor:
                             AddTest(new UnityEditorAdProviderTests(UnityAdSettings.Instance.GetAdProvider<UnityEditorAdProvider>(), this));
@@ -126,9 +126,8 @@ namespace SYBEFEN.Ads.Tests
             Debug.Log("ABC: About to prepare next test: (" + completedTestsCounter + ")" + internalTests[completedTestsCounter]);
 
             // Output prepare to run next test...:
-            AdTestNew t = internalTests[completedTestsCounter];
             // This method only presents the test; it does not call Run itself.
-            testsUI.CreateRunNextTextUI(t);
+            testsUI.CreateRunNextTextUI(internalTests[completedTestsCounter]);
         }
 
         void AddTest(AdProviderTest test)
