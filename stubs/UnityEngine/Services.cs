@@ -138,7 +138,7 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { store.strings[key] = value; Save(); }
 	}
 
-	// loads from 003_SYBEFEN/Resources: .txt as TextAsset, .wav as AudioClip
+	// loads from SYBEFEN/Resources: .txt as TextAsset, .wav as AudioClip
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
@@ -148,7 +148,7 @@ namespace UnityEngine
 		{
 			if (gameFolder == null)
 			{
-				gameFolder = Host.FindUpward("003_SYBEFEN", Directory.Exists);
+				gameFolder = Host.FindUpward("SYBEFEN", folder => Directory.Exists(Path.Combine(folder, "Resources")));
 			}
 			return gameFolder;
 		}
