@@ -184,7 +184,7 @@ public class ValranorBehaviour : MonoBehaviour
     {
         Vector2 direction = lookAtPoint - transform.position;
         direction.Normalize();
-        float angle = Mathf.Atan2(direction.y, direction.x) * 57.29578f;
+        float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
         transform.localRotation = Quaternion.Euler(0f, 0f, angle - 270);
     }
 

@@ -42,7 +42,7 @@ public class ValranorBehaviourClean : MonoBehaviour
     {
         Vector2 direction = (lookAtPoint - new Vector2(rectTransform.localPosition.x, rectTransform.localPosition.y));
         direction.Normalize();
-        float angle = Mathf.Atan2(direction.y, direction.x) * 57.29578f;
+        float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
         rectTransform.localRotation = Quaternion.Euler(0f, 0f, angle - 270);
     }
 
